@@ -1,0 +1,11 @@
+namespace LanraFen.Commands.Interface.Constants
+{
+    /// <summary>
+    /// Class which defines miscellaneous other constant values of use to the
+    /// <c>Commands</c> module
+    /// </summary>
+    public class Constants : Infrastructure.Interface.Constants.Constants
+    {
+        
+    }
+}

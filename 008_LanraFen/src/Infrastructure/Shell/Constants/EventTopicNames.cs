@@ -1,0 +1,12 @@
+using LanraFen.Infrastructure.Interface.Constants;
+
+namespace LanraFen.Infrastructure.Shell.Constants
+{
+    /// <summary>
+    /// Adds nothing; every name comes from the Infrastructure.Interface base class.
+    /// </summary>
+    public class EventTopicNames : LanraFen.Infrastructure.Interface.Constants.EventTopicNames
+    {
+
+    }
+}
