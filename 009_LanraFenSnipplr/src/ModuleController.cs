@@ -459,12 +459,13 @@ namespace LanraFen.Snipplr
             ToolStripMenuItem menuSnipplr = new ToolStripMenuItem("Browse Online");
             ToolStripMenuItem menuCopy = new ToolStripMenuItem("Copy to Clipboard");
             ToolStripMenuItem menuRemove = new ToolStripMenuItem("Remove");
+            // A menu item has one owner, so the search results get their own copy item; it runs
+            // the same command as Ctrl+C.
+            ToolStripMenuItem menuCopyResult = new ToolStripMenuItem("Copy to Clipboard");
 
             this.WorkItem.UIExtensionSites["SnipplrContextMenu"].Add(menuSnipplr);
             this.WorkItem.UIExtensionSites["SnipplrContextMenu"].Add(menuCopy);
-            // The same item is added to two sites so copy works from search results as well as the
-            // tree.
-            this.WorkItem.UIExtensionSites["SnipplrSearchResultContextMenu"].Add(menuCopy);
+            this.WorkItem.UIExtensionSites["SnipplrSearchResultContextMenu"].Add(menuCopyResult);
             this.WorkItem.UIExtensionSites["SnipplrContextMenu"].Add(menuRemove);
 
             menuSnipplr.Click += new EventHandler(this.btnSnipplr_Click);
@@ -474,6 +475,7 @@ namespace LanraFen.Snipplr
             // Lets other modules trigger a copy of the selected Snipplr snippet without the
             // context menu.
             this.WorkItem.RootWorkItem.Commands["CopySnipplrToClipboard"].ExecuteAction += this.btnCopy_Click;
+            this.WorkItem.RootWorkItem.Commands["CopySnipplrToClipboard"].AddInvoker(menuCopyResult, "Click");
         }
 
         #endregion
