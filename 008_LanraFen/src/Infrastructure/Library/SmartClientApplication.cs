@@ -1,0 +1,52 @@
+using System;
+using System.Windows.Forms;
+using Microsoft.Practices.CompositeUI;
+using Microsoft.Practices.CompositeUI.WinForms;
+
+namespace LanraFen.Infrastructure.Library
+{
+    /// <summary>
+    /// The LanraFen shell application: a FormShellApplication that shows a splash screen from
+    /// before the shell is created, while the modules load, until the shell starts running.
+    /// </summary>
+    public abstract class SmartClientApplication<TWorkItem, TShell, TSplash> : FormShellApplication<TWorkItem, TShell>
+        where TWorkItem : WorkItem, new()
+        where TShell : Form
+        where TSplash : Form, new()
+    {
+        #region Fields
+
+        private TSplash _Splash;
+
+        #endregion
+
+        #region Methods
+
+        /// <summary>
+        /// Shows the splash screen; it stays up while the shell is created and the modules load.
+        /// </summary>
+        protected override void BeforeShellCreated()
+        {
+            base.BeforeShellCreated();
+            _Splash = new TSplash();
+            _Splash.Show();
+            _Splash.Update();
+        }
+
+        /// <summary>
+        /// Closes the splash screen, then runs the shell.
+        /// </summary>
+        protected override void Start()
+        {
+            if (_Splash != null)
+            {
+                _Splash.Close();
+                _Splash.Dispose();
+                _Splash = null;
+            }
+            base.Start();
+        }
+
+        #endregion
+    }
+}
