@@ -707,6 +707,8 @@ namespace LanraFen.Commands
 			previous.NextSnippet = current.NextSnippet;
 			current.NextSnippet = previous;
 			previous.PreviousSnippet = current;
+			if (current.PreviousSnippet != null) current.PreviousSnippet.NextSnippet = current;
+			if (previous.NextSnippet != null) previous.NextSnippet.PreviousSnippet = previous;
 			Folder par = current.ParentFolder;
 			// current is removed first so that IndexOf(previous) gives the slot to insert it into,
 			// which places current directly ahead of previous.
