@@ -2,6 +2,8 @@ using System;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.WinForms;
+using LanraFen.Services;
+using LanraFen.Services.Interface;
 
 namespace LanraFen.Infrastructure.Library
 {
@@ -21,6 +23,20 @@ namespace LanraFen.Infrastructure.Library
         #endregion
 
         #region Methods
+
+        /// <summary>
+        /// Registers the root services that no module registers: settings, error reporting,
+        /// global hotkeys, the settings pages and zip archives.
+        /// </summary>
+        protected override void AddServices()
+        {
+            base.AddServices();
+            RootWorkItem.Services.Add<IConfigurationService>(new ConfigurationService());
+            RootWorkItem.Services.Add<IExceptionService>(new ExceptionService());
+            RootWorkItem.Services.Add<IHotKeyService>(new HotKeyService());
+            RootWorkItem.Services.Add<IAdvancedSettingsProviderService>(new AdvancedSettingsProviderService());
+            RootWorkItem.Services.Add<IZipService>(new ZipService());
+        }
 
         /// <summary>
         /// Shows the splash screen; it stays up while the shell is created and the modules load.
