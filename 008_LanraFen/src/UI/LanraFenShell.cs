@@ -35,6 +35,7 @@ using LanraFen.Services;
 using LanraFen.Services.Interface;
 using LanraFen.UI.Controls;
 using LanraFen.Infrastructure.Shell;
+using LanraFen.Infrastructure.Shell.Constants;
 #endregion
 namespace LanraFen.UI
 {
@@ -824,19 +825,19 @@ namespace LanraFen.UI
                 float size = 8.25f;
                 switch (e.Data)
                 {
-                    case TextSize.Huge:
+                    case TextSize.Largest:
                         size = 15;
                         break;
-                    case TextSize.Large:
+                    case TextSize.Larger:
                         size = 13;
                         break;
-                    case TextSize.Normal:
+                    case TextSize.Medium:
                         size = 11;
                         break;
-                    case TextSize.Small:
+                    case TextSize.Smaller:
                         size = 9f;
                         break;
-                    case TextSize.Tiny:
+                    case TextSize.Smallest:
                         size = 8.0f;
                         break;
 
@@ -2483,8 +2484,8 @@ namespace LanraFen.UI
                         {
                             this.WorkItem.Commands["RecopyToClipboard"].Execute();
                         }
-                        SnipplrNode snipNode = this.treeMain.SelectedNode as SnipplrNode;
-                        if (snipNode != null)
+                        SnipplrNode snipplrNode = this.treeMain.SelectedNode as SnipplrNode;
+                        if (snipplrNode != null)
                         {
                             this.WorkItem.Commands["CopySnipplrToClipboard"].Execute();
                         }
