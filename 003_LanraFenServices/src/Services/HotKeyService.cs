@@ -32,7 +32,10 @@ namespace LanraFen.Services
         #region Constructors
         public HotKeyService()
         {
-            this.CreateHandle(new CreateParams());
+            // A hidden window (no WS_VISIBLE) that only receives messages.
+            CreateParams parameters = new CreateParams();
+            parameters.Caption = "LanraFen Hot Keys";
+            this.CreateHandle(parameters);
         }
         #endregion
 
@@ -90,19 +93,52 @@ namespace LanraFen.Services
                 NativeMethods.UnregisterHotKey(this.Handle, id);
             }
             _Registrations.Clear();
-            this.DestroyHandle();
+            try
+            {
+                this.DestroyHandle();
+            }
+            catch (InvalidCastException)
+            {
+                // Mono's X11 driver takes every window it destroys for a control's; a plain native
+                // window is then only let go (it goes with the process).
+                this.ReleaseHandle();
+            }
         }
 
         protected override void WndProc(ref Message m)
         {
-            HotKeyRegistration registration;
-            if (m.Msg == WM_HOTKEY && _Registrations.TryGetValue(m.WParam.ToInt32(), out registration))
+            if (m.Msg == WM_HOTKEY)
             {
-                if (KeyPressed != null)
-                    KeyPressed(this, new KeyPressedEventArgs(registration.Modifier, registration.Key, registration.Snippet));
-                return;
+                HotKeyRegistration registration = _FindRegistration(m);
+                if (registration != null)
+                {
+                    if (KeyPressed != null)
+                        KeyPressed(this, new KeyPressedEventArgs(registration.Modifier, registration.Key, registration.Snippet));
+                    return;
+                }
             }
             base.WndProc(ref m);
+        }
+
+        /// <summary>
+        /// The registration a WM_HOTKEY is for: by its id (wParam), else by the combination in
+        /// lParam (modifiers in the low word, virtual key in the high word).
+        /// </summary>
+        private HotKeyRegistration _FindRegistration(Message m)
+        {
+            HotKeyRegistration registration;
+            if (_Registrations.TryGetValue(m.WParam.ToInt32(), out registration))
+                return registration;
+
+            long lParam = m.LParam.ToInt64();
+            ModifierKeys modifier = (ModifierKeys)(lParam & 0xFFFF);
+            Keys key = (Keys)((lParam >> 16) & 0xFFFF);
+            foreach (HotKeyRegistration candidate in _Registrations.Values)
+            {
+                if (candidate.Modifier == modifier && (candidate.Key & Keys.KeyCode) == key)
+                    return candidate;
+            }
+            return null;
         }
         #endregion
 
