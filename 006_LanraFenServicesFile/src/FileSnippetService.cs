@@ -638,7 +638,8 @@ namespace LanraFen.Services.File
 
         /// <summary>
         /// The comment lines the settings ask for (ID, reference URL, user, date), each inside the
-        /// category's LineComment/LineCommentEnd; empty when none apply.
+        /// category's LineComment/LineCommentEnd; empty when none apply. The ID and date formats
+        /// of the settings are Guid and DateTime format strings ("D" and "d" when empty).
         /// </summary>
         private string _AutoComments(Snippet snippet)
         {
@@ -648,8 +649,8 @@ namespace LanraFen.Services.File
 
             List<string> lines = new List<string>();
             if (config.AutoCommentID)
-                lines.Add(string.Format(CultureInfo.CurrentCulture,
-                    string.IsNullOrEmpty(config.AutoCommentIDFormatString) ? "Snippet ID: {0}" : config.AutoCommentIDFormatString, snippet.ID));
+                lines.Add("Snippet ID: " + snippet.ID.ToString(
+                    string.IsNullOrEmpty(config.AutoCommentIDFormatString) ? "D" : config.AutoCommentIDFormatString));
             if (config.AutoCommentReferenceUrl && !string.IsNullOrEmpty(snippet.ReferenceUrl))
                 lines.Add("Reference: " + snippet.ReferenceUrl);
             if (config.AutoCommentUserID)
