@@ -68,6 +68,7 @@ namespace LanraFen.Tests
         {
             foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
                 form.Dispose();
+            _HotKeys.Dispose();
             _Config.TopLevelFolders.Clear();
             if (Directory.Exists(_Dir))
                 Directory.Delete(_Dir, true);
@@ -243,18 +244,14 @@ namespace LanraFen.Tests
             Item(menu, text).PerformClick();
         }
 
-        /// <summary>
-        /// Sends WM_HOTKEY for the registration id to the hot key service's window.
-        /// </summary>
+        /// <summary>WM_HOTKEY for the registration id, as the hot key service's window gets it.</summary>
         private void HotKey(int id)
         {
             typeof(HotKeyService).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(_HotKeys, new object[] { Message.Create(_HotKeys.Handle, HotKeyService.WM_HOTKEY, (IntPtr)id, IntPtr.Zero) });
         }
 
-        /// <summary>
-        /// Runs the action and answers the message box it shows; returns the box's title.
-        /// </summary>
+        /// <summary>Runs the action and answers the message box it shows; returns its title.</summary>
         private static string Answer(DialogResult result, Action action)
         {
             string title = null;
@@ -280,9 +277,7 @@ namespace LanraFen.Tests
 
         #region Test doubles
 
-        /// <summary>
-        /// Keeps the handled errors instead of showing them.
-        /// </summary>
+        /// <summary>Keeps the handled errors instead of showing them.</summary>
         private class ErrorLog : IExceptionService
         {
             public List<string> Codes = new List<string>();
@@ -298,10 +293,7 @@ namespace LanraFen.Tests
             }
         }
 
-        /// <summary>
-        /// Built in the root work item: keeps the loaded collections and the controller that
-        /// publishes DetailShellActivated.
-        /// </summary>
+        /// <summary>Built in the root: keeps the loaded collections and the controller (sender of DetailShellActivated).</summary>
         public class Recorder
         {
             public List<Folder> Folders;
