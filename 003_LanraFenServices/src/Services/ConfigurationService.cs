@@ -102,6 +102,8 @@ namespace LanraFen.Services
                 config.ExportTemplate = "[[Content]]";
             if (config.NumSpacesPerTab <= 0)
                 config.NumSpacesPerTab = 4;
+            if (config.ClipboardHistoryLimit <= 0)
+                config.ClipboardHistoryLimit = 20;
             if (string.IsNullOrEmpty(config.RootFolderDefaultLocation))
                 config.RootFolderDefaultLocation = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             if (string.IsNullOrEmpty(config.DefaultCategory))
