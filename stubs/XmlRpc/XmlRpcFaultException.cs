@@ -1,0 +1,55 @@
+// Stand-in for CookComputing.XmlRpc.XmlRpcFaultException : written from LanraFen's calls.
+using System;
+using System.Runtime.Serialization;
+
+namespace CookComputing.XmlRpc
+{
+    /// <summary>
+    /// Thrown when the server answers a call with a fault.
+    /// </summary>
+    /// <remarks>Serializable because Mono's remoting wrapper serializes exceptions thrown from a
+    /// transparent proxy.</remarks>
+    [Serializable]
+    public class XmlRpcFaultException : Exception
+    {
+        private int _FaultCode;
+        private string _FaultString;
+
+        public XmlRpcFaultException(int faultCode, string faultString)
+            : base("Server returned a fault exception: [" + faultCode + "] " + faultString)
+        {
+            _FaultCode = faultCode;
+            _FaultString = faultString;
+        }
+
+        protected XmlRpcFaultException(SerializationInfo info, StreamingContext context)
+            : base(info, context)
+        {
+            _FaultCode = info.GetInt32("FaultCode");
+            _FaultString = info.GetString("FaultString");
+        }
+
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            base.GetObjectData(info, context);
+            info.AddValue("FaultCode", _FaultCode);
+            info.AddValue("FaultString", _FaultString);
+        }
+
+        /// <summary>
+        /// The faultCode member of the fault.
+        /// </summary>
+        public int FaultCode
+        {
+            get { return _FaultCode; }
+        }
+
+        /// <summary>
+        /// The faultString member of the fault.
+        /// </summary>
+        public string FaultString
+        {
+            get { return _FaultString; }
+        }
+    }
+}
