@@ -123,12 +123,11 @@ namespace LanraFen.DetailUI
             }
         }
 
-        #endregion
-
-        #region Commands
-
-        [CommandHandler("GoHome")]
-        public void HomeHandler(object sender, System.EventArgs e)
+        /// <summary>
+        /// Home and New Snippet deselect everything: nothing shown is read-only or edited.
+        /// </summary>
+        [EventSubscription("DeselectAll", ThreadOption.UserInterface)]
+        public void DeselectAll(object sender, System.EventArgs e)
         {
             try
             {
@@ -137,22 +136,6 @@ namespace LanraFen.DetailUI
             catch (Exception ex)
             {
                 base.HandleException(ex, 51007);
-            }
-        }
-
-        /// <summary>
-        /// A new snippet is neither read-only nor edited yet.
-        /// </summary>
-        [CommandHandler("ConfirmedNewSnippet")]
-        public void NewSnippetHandler(object sender, System.EventArgs e)
-        {
-            try
-            {
-                _ClearPanels();
-            }
-            catch (Exception ex)
-            {
-                base.HandleException(ex, 51008);
             }
         }
 
