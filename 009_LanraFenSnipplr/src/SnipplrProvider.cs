@@ -308,9 +308,11 @@ namespace LanraFen.Snipplr
             {
                 svc.DeleteSnippet(snippet);
                 SnipplrFolder cf = folder.GetCategoryFolder(sd.language);
-                // The replacement snippet is not given the service ID or the reconciled flag here,
-                // unlike AddNewSnippet.
+                // The replacement snippet takes the service ID and the reconciled flag, as in
+                // AddNewSnippet, so it stays in the view.
                 snippet = cf.CreateSnippet<SnipplrSnippet>(sd.title);
+                snippet.SnipplrID = sd.id;
+                snippet.WasReconcilled = true;
 
             }
 
@@ -320,6 +322,7 @@ namespace LanraFen.Snipplr
                 snippet.Content = HttpUtility.HtmlDecode(sd.source);
                 snippet.PreviewText = HttpUtility.HtmlDecode(sd.source);
                 // Tags may be separated by spaces or commas; "a, b" splits into "a", "" and "b".
+                snippet.Tags.Clear();
                 snippet.Tags.AddRange(sd.tags.Split(new char[] { ' ', ',' }));
                 snippet.Notes = sd.comment;
                 snippet.ReferenceUrl = sd.snipplr_url;

@@ -192,6 +192,20 @@ namespace LanraFen.Tests
         }
 
         [Fact]
+        public void MoveSnippetDownMovesTheFirstSnippetOfAFolderWithoutSubfolders()
+        {
+            WriteSnippet(Path.Combine(_Dir, "Home"), "later", 1, "eggs", "Text", "shopping");
+            Start();
+            FolderNode home = (FolderNode)Tree.Nodes[1];
+            Snippet first = ((SnipItNode)home.Nodes[0]).Snippet;
+
+            _Root.EventTopics["MoveSnippetDown"].Fire(this, new EventArgs<Snippet>(first));
+
+            Assert.Equal(new[] { "later", "list" }, Texts(home.Nodes));
+            Assert.Empty(_Errors);
+        }
+
+        [Fact]
         public void DroppingASnippetOnAnotherFolderMovesItsFile()
         {
             Start();

@@ -212,6 +212,7 @@ namespace LanraFen.Tests
         {
             Load();
             SnipplrSnippet before = Find(Published, "Hello");
+            string tags = before.TagString;
             ITestHook hook = XmlRpcProxyGen.Create<ITestHook>();
             hook.Url = _ServerUrl + "/";
             hook.Proxy = null;
@@ -222,6 +223,7 @@ namespace LanraFen.Tests
             Assert.Equal("changed <code>", after.Content);
             Assert.True(after.LastSnipplrUpdated > before.LastSnipplrUpdated);
             Assert.Equal(before.FilePath, after.FilePath);
+            Assert.Equal(tags, after.TagString);
             Assert.Contains("changed &lt;code&gt;", File.ReadAllText(after.FilePath));
             AssertMirror();
             Assert.Empty(_Errors.Codes);

@@ -496,9 +496,8 @@ namespace LanraFen.UI
             try
             {
                 SnipItNode snipNode = e.Data.Container as SnipItNode;
-                // Moving down only happens when the node has both a previous sibling and a
-                // SnipItNode as the next sibling.
-                if (snipNode != null && snipNode.Parent != null && snipNode.PreviousNode != null && snipNode.NextNode is SnipItNode)
+                // Moving down only happens when the node has a SnipItNode as the next sibling.
+                if (snipNode != null && snipNode.Parent != null && snipNode.NextNode is SnipItNode)
                 {
                     // Instead of moving this node down, the next sibling is moved up into this
                     // node's index. The resulting order is the same.
