@@ -170,16 +170,16 @@ namespace LanraFen.Tests
 
             // Subfolder: OK/Cancel.
             Publish("FolderSelected", _Sub);
-            Assert.Equal("Delete Subfolder", Answer(DialogResult.Cancel, () => Click(_FolderMenu, "Delete")));
+            Assert.Equal("Delete Subfolder", TestRoot.Answer(DialogResult.Cancel, () => Click(_FolderMenu, "Delete")));
             Assert.True(Directory.Exists(sub));
             Publish("FolderSelected", _Sub);               // every delete ends with the selection cleared
-            Answer(DialogResult.OK, () => Click(_FolderMenu, "Delete"));
+            TestRoot.Answer(DialogResult.OK, () => Click(_FolderMenu, "Delete"));
             Assert.False(Directory.Exists(sub));
             Assert.Empty(_First.ChildFolders);
 
             // Collection, "No": only dropped from the settings.
             Publish("FolderSelected", _Second);
-            Assert.Equal("Remove Root Folder", Answer(DialogResult.No, () => Click(_FolderMenu, "Delete")));
+            Assert.Equal("Remove Root Folder", TestRoot.Answer(DialogResult.No, () => Click(_FolderMenu, "Delete")));
             Assert.True(Directory.Exists(two));
             Assert.DoesNotContain(two, _Config.TopLevelFolders.Cast<string>());
             Assert.True(_Second.WasRemoved);
@@ -187,7 +187,7 @@ namespace LanraFen.Tests
 
             // Collection, "Yes": the directory goes too.
             Publish("FolderSelected", _First);
-            Answer(DialogResult.Yes, () => Click(_FolderMenu, "Delete"));
+            TestRoot.Answer(DialogResult.Yes, () => Click(_FolderMenu, "Delete"));
             Assert.False(Directory.Exists(one));
             Assert.Empty(_Config.TopLevelFolders);
             Assert.True(_First.WasRemoved);
@@ -251,47 +251,9 @@ namespace LanraFen.Tests
                 .Invoke(_HotKeys, new object[] { Message.Create(_HotKeys.Handle, HotKeyService.WM_HOTKEY, (IntPtr)id, IntPtr.Zero) });
         }
 
-        /// <summary>Runs the action and answers the message box it shows; returns its title.</summary>
-        private static string Answer(DialogResult result, Action action)
-        {
-            string title = null;
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (box != null)
-                {
-                    timer.Stop();
-                    title = box.Text;
-                    box.DialogResult = result;
-                }
-            };
-            timer.Start();
-            action();
-            timer.Dispose();
-            return title;
-        }
-
         #endregion
 
         #region Test doubles
-
-        /// <summary>Keeps the handled errors instead of showing them.</summary>
-        private class ErrorLog : IExceptionService
-        {
-            public List<string> Codes = new List<string>();
-
-            public void HandleException(Exception ex, int code)
-            {
-                Codes.Add(code + ": " + ex);
-            }
-
-            public void LogError(Exception ex, int code, string message)
-            {
-                Codes.Add(code + ": " + ex);
-            }
-        }
 
         /// <summary>Built in the root: keeps the loaded collections and the controller (sender of DetailShellActivated).</summary>
         public class Recorder

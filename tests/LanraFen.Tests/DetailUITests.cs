@@ -103,10 +103,10 @@ namespace LanraFen.Tests
             string path = _Files.GetFilePath(b);
 
             Publish("SnippetSelected", b);
-            Assert.Equal("Delete Snippet Confirmation", Answer(DialogResult.Cancel, () => Click("&File", "Delete Snippet")));
+            Assert.Equal("Delete Snippet Confirmation", TestRoot.Answer(DialogResult.Cancel, () => Click("&File", "Delete Snippet")));
             Assert.True(File.Exists(path));
             Publish("SnippetSelected", b);
-            Answer(DialogResult.OK, () => Click("&File", "Delete Snippet"));
+            TestRoot.Answer(DialogResult.OK, () => Click("&File", "Delete Snippet"));
 
             Assert.False(File.Exists(path));
             Assert.Same(c, a.NextSnippet);
@@ -167,7 +167,7 @@ namespace LanraFen.Tests
             DataObject cfHtml = new DataObject();
             cfHtml.SetData(DataFormats.Html, string.Format(header, headerLength, headerLength + html.Length, start, end) + html);
             // The dropped RTF is an unsaved new snippet: the next drop asks to discard it.
-            Assert.Equal("Warning, Unsaved Changes", Answer(DialogResult.Yes,
+            Assert.Equal("Warning, Unsaved Changes", TestRoot.Answer(DialogResult.Yes,
                 () => _Root.EventTopics["TextDragDropped"].Fire(this, new SnippetEventArgs(cfHtml, null, _Folder))));
             Assert.Equal("<b>x &lt; y</b>", Content.ContentText);
             Assert.Equal("http://example.org/page", Details.ReferenceUrl);
@@ -264,51 +264,9 @@ namespace LanraFen.Tests
             Item(path).PerformClick();
         }
 
-        /// <summary>
-        /// Runs the action and answers the message box it shows; returns the box's title.
-        /// </summary>
-        private static string Answer(DialogResult result, Action action)
-        {
-            string title = null;
-            Timer timer = new Timer();
-            timer.Interval = 100;
-            timer.Tick += delegate
-            {
-                Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
-                if (box != null)
-                {
-                    timer.Stop();
-                    title = box.Text;
-                    box.DialogResult = result;
-                }
-            };
-            timer.Start();
-            action();
-            timer.Dispose();
-            return title;
-        }
-
         #endregion
 
         #region Test doubles
-
-        /// <summary>
-        /// Keeps the handled errors instead of showing them.
-        /// </summary>
-        private class ErrorLog : IExceptionService
-        {
-            public List<string> Codes = new List<string>();
-
-            public void HandleException(Exception ex, int code)
-            {
-                Codes.Add(code + ": " + ex);
-            }
-
-            public void LogError(Exception ex, int code, string message)
-            {
-                Codes.Add(code + ": " + ex);
-            }
-        }
 
         /// <summary>
         /// Built in the root work item: keeps the loaded collections, the DetailUI controller (the

@@ -343,24 +343,6 @@ namespace LanraFen.Tests
         }
 
         /// <summary>
-        /// Keeps the handled errors instead of showing them.
-        /// </summary>
-        private class ErrorLog : IExceptionService
-        {
-            public List<string> Codes = new List<string>();
-
-            public void HandleException(Exception ex, int code)
-            {
-                Codes.Add(code + ": " + ex);
-            }
-
-            public void LogError(Exception ex, int code, string message)
-            {
-                HandleException(ex, code);
-            }
-        }
-
-        /// <summary>
         /// Keeps the last Snipplr root folder the module published.
         /// </summary>
         public class Recorder
