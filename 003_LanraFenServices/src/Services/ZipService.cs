@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.IO.Compression;
 using LanraFen.Services.Interface;
@@ -22,21 +21,15 @@ namespace LanraFen.Services
         }
 
         /// <summary>
-        /// Unpacks into the directory, overwriting files of the same name. Entries that would land
-        /// outside the directory are refused.
+        /// Unpacks into the directory, overwriting files of the same name.
         /// </summary>
         public void ExtractZip(string zipFileLocation, string destinationDirectory)
         {
-            string root = Path.GetFullPath(destinationDirectory).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            Directory.CreateDirectory(root);
             using (ZipArchive archive = ZipFile.OpenRead(zipFileLocation))
             {
                 foreach (ZipArchiveEntry entry in archive.Entries)
                 {
-                    string target = Path.GetFullPath(Path.Combine(root, entry.FullName.Replace('\\', '/')));
-                    if (!target.StartsWith(root, StringComparison.Ordinal))
-                        throw new InvalidDataException("The archive entry " + entry.FullName + " points outside the target folder.");
-
+                    string target = Path.Combine(destinationDirectory, entry.FullName.Replace('\\', '/'));
                     if (entry.FullName.EndsWith("/") || entry.FullName.EndsWith("\\"))
                     {
                         Directory.CreateDirectory(target);
