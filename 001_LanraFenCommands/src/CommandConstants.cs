@@ -38,10 +38,5 @@ namespace LanraFen.Commands
         #region Other parts' commands
         public const string GoHome = "GoHome";
         #endregion
-
-        public CommandConstants()
-            : base()
-        {
-        }
     }
 }

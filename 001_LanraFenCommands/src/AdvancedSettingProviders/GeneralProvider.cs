@@ -199,9 +199,8 @@ namespace LanraFen.Commands.AdvancedSettingProviders
             this.chkLogErrors.Checked = config.LogErrors;
             this.chkShowClipboardHistory.Checked = config.ShowClipboardHistory;
             this.chkExcludeClipboardSearchResults.Checked = config.ExcludeClipboardSearchResults;
-            // The setter throws outside Minimum..Maximum, so the stored value is kept in range.
-            this.numClipboardHistoryLimit.Value = Math.Max(numClipboardHistoryLimit.Minimum, Math.Min(numClipboardHistoryLimit.Maximum, config.ClipboardHistoryLimit));
-            this.txtClipboardHistoryLocation.Text = config.ClipboardHistoryLocation == null ? String.Empty : config.ClipboardHistoryLocation;
+            this.numClipboardHistoryLimit.Value = config.ClipboardHistoryLimit;
+            this.txtClipboardHistoryLocation.Text = config.ClipboardHistoryLocation;
         }
 
         public void SaveConfig(SnipItConfig config)
@@ -214,7 +213,7 @@ namespace LanraFen.Commands.AdvancedSettingProviders
             config.ExcludeClipboardSearchResults = chkExcludeClipboardSearchResults.Checked;
             // No decimal places are set, so the cast drops nothing.
             config.ClipboardHistoryLimit = (int)numClipboardHistoryLimit.Value;
-            config.ClipboardHistoryLocation = txtClipboardHistoryLocation.Text.Trim();
+            config.ClipboardHistoryLocation = txtClipboardHistoryLocation.Text;
         }
 
         public UserControl GetControl()

@@ -123,12 +123,12 @@ namespace LanraFen.Commands.AdvancedSettingProviders
         {
             // An unset extension shows the ".txt" that the export falls back to.
             this.txtExtension.Text = config.ExportExtension == null ? ".txt" : config.ExportExtension;
-            this.txtTemplate.Text = config.ExportTemplate == null ? String.Empty : config.ExportTemplate;
+            this.txtTemplate.Text = config.ExportTemplate;
         }
 
         public void SaveConfig(SnipItConfig config)
         {
-            config.ExportExtension = txtExtension.Text.Trim();
+            config.ExportExtension = txtExtension.Text;
             config.ExportTemplate = txtTemplate.Text;
         }
 

@@ -192,10 +192,7 @@ namespace LanraFen.Commands.Services
         {
             try
             {
-                if (!IsDisposed)
-                {
-                    SetProperties();
-                }
+                SetProperties();
             }
             catch (Exception ex)
             {
