@@ -19,7 +19,6 @@ namespace LanraFen.Services
         /// </summary>
         public const string ConfigFileName = "LanraFen.config";
 
-        private static readonly object _Lock = new object();
         private static SnipItConfig _Config;
         #endregion
 
@@ -40,29 +39,26 @@ namespace LanraFen.Services
         /// </summary>
         public SnipItConfig GetConfiguration()
         {
-            lock (_Lock)
+            if (_Config == null)
             {
-                if (_Config == null)
+                SnipItConfig config = null;
+                if (System.IO.File.Exists(ConfigFilePath))
                 {
-                    SnipItConfig config = null;
-                    if (System.IO.File.Exists(ConfigFilePath))
+                    using (FileStream stream = new FileStream(ConfigFilePath, FileMode.Open, FileAccess.Read))
                     {
-                        using (FileStream stream = new FileStream(ConfigFilePath, FileMode.Open, FileAccess.Read))
-                        {
-                            config = (SnipItConfig)new XmlSerializer(typeof(SnipItConfig)).Deserialize(stream);
-                        }
+                        config = (SnipItConfig)new XmlSerializer(typeof(SnipItConfig)).Deserialize(stream);
                     }
-                    else
-                    {
-                        config = new SnipItConfig();
-                        config.FirstRun = true;
-                        config.DockPosition = DockingEdges.Right;
-                    }
-                    _ApplyDefaults(config);
-                    _Config = config;
                 }
-                return _Config;
+                else
+                {
+                    config = new SnipItConfig();
+                    config.FirstRun = true;
+                    config.DockPosition = DockingEdges.Right;
+                }
+                _ApplyDefaults(config);
+                _Config = config;
             }
+            return _Config;
         }
 
         /// <summary>
@@ -70,21 +66,11 @@ namespace LanraFen.Services
         /// </summary>
         public void SaveConfiguration(SnipItConfig config)
         {
-            if (config == null)
-                throw new ArgumentNullException("config");
-
-            lock (_Lock)
+            _Config = config;
+            Directory.CreateDirectory(LanraFen.Infrastructure.Interface.Constants.Constants.SnippetConfigFolder);
+            using (FileStream stream = new FileStream(ConfigFilePath, FileMode.Create, FileAccess.Write))
             {
-                _Config = config;
-                Directory.CreateDirectory(LanraFen.Infrastructure.Interface.Constants.Constants.SnippetConfigFolder);
-                string temp = ConfigFilePath + ".tmp";
-                using (FileStream stream = new FileStream(temp, FileMode.Create, FileAccess.Write))
-                {
-                    new XmlSerializer(typeof(SnipItConfig)).Serialize(stream, config);
-                }
-                if (System.IO.File.Exists(ConfigFilePath))
-                    System.IO.File.Delete(ConfigFilePath);
-                System.IO.File.Move(temp, ConfigFilePath);
+                new XmlSerializer(typeof(SnipItConfig)).Serialize(stream, config);
             }
         }
 

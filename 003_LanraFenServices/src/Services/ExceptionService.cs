@@ -40,7 +40,7 @@ namespace LanraFen.Services
         {
             LogError(ex, code, null);
             MessageBox.Show(string.Format(CultureInfo.CurrentCulture,
-                    "An error occurred (error code {0}):{1}{1}{2}", code, Environment.NewLine, ex == null ? string.Empty : ex.Message),
+                    "An error occurred (error code {0}):{1}{1}{2}", code, Environment.NewLine, ex.Message),
                 "LanraFen", MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
@@ -54,7 +54,7 @@ namespace LanraFen.Services
             {
                 _WriteLog(ex, 0, "Fatal error");
                 MessageBox.Show(string.Format(CultureInfo.CurrentCulture,
-                        "LanraFen has to close because of an error:{0}{0}{1}", Environment.NewLine, ex == null ? string.Empty : ex.Message),
+                        "LanraFen has to close because of an error:{0}{0}{1}", Environment.NewLine, ex.Message),
                     "LanraFen", MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 Application.Exit();
             }
@@ -69,21 +69,8 @@ namespace LanraFen.Services
         /// </summary>
         public void LogError(Exception ex, int code, string message)
         {
-            if (_LoggingOn())
+            if (new ConfigurationService().GetConfiguration().LogErrors)
                 _WriteLog(ex, code, message);
-        }
-
-        private static bool _LoggingOn()
-        {
-            try
-            {
-                return new ConfigurationService().GetConfiguration().LogErrors;
-            }
-            catch (Exception)
-            {
-                // Unreadable settings: log, since that is where the reason will be found.
-                return true;
-            }
         }
 
         private static void _WriteLog(Exception ex, int code, string message)

@@ -22,7 +22,6 @@ namespace LanraFen.Services
 
         private Dictionary<int, HotKeyRegistration> _Registrations = new Dictionary<int, HotKeyRegistration>();
         private int _NextId = 1;
-        private bool _Disposed;
         #endregion
 
         #region Events
@@ -85,9 +84,6 @@ namespace LanraFen.Services
         /// </summary>
         public void Dispose()
         {
-            if (_Disposed)
-                return;
-            _Disposed = true;
             foreach (int id in _Registrations.Keys)
             {
                 NativeMethods.UnregisterHotKey(this.Handle, id);
