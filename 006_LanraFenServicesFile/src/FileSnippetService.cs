@@ -21,11 +21,6 @@ namespace LanraFen.Services.File
     public class FileSnippetService : IFileSnippetService
     {
         #region Fields
-        /// <summary>
-        /// The extension of a snippet library (a zip archive of a folder).
-        /// </summary>
-        public const string LibraryExtension = ".snips";
-
         private WorkItem _WorkItem;
         private IConfigurationService _ConfigurationService;
         #endregion
@@ -99,8 +94,6 @@ namespace LanraFen.Services.File
         /// </summary>
         public Folder LoadFolderFromPath(string path)
         {
-            if (!Directory.Exists(path))
-                throw new DirectoryNotFoundException("The snippet folder " + path + " does not exist.");
             FileFolder folder = new FileFolder();
             folder.FilePath = path;
             _LoadFolder(folder);
@@ -183,8 +176,6 @@ namespace LanraFen.Services.File
             bool ok = true;
             foreach (Snippet snippet in _AllSnippets(folders))
             {
-                if (snippet.FilePath == null)
-                    continue;
                 HotKeySetting setting = config.HotKeys.HotKeyForFilePath(snippet.FilePath);
                 if (setting == null)
                     continue;
@@ -264,10 +255,7 @@ namespace LanraFen.Services.File
         {
             if (snippet.FilePath == null)
             {
-                string directory = GetFolderPath(snippet.ParentFolder);
-                if (directory == null)
-                    throw new InvalidOperationException("The snippet " + snippet.Description + " has no folder on disk.");
-                snippet.FilePath = FileFolder.UniqueSnippetPath(directory, snippet.Description);
+                snippet.FilePath = FileFolder.UniqueSnippetPath(GetFolderPath(snippet.ParentFolder), snippet.Description);
             }
             FileFolder.WriteSnippetFile(snippet);
             snippet.OnSnippetChanged();
@@ -298,7 +286,7 @@ namespace LanraFen.Services.File
         /// </summary>
         public void DeleteSnippet(Snippet snippet)
         {
-            if (snippet.FilePath != null && System.IO.File.Exists(snippet.FilePath))
+            if (snippet.FilePath != null)
                 System.IO.File.Delete(snippet.FilePath);
 
             Folder folder = snippet.ParentFolder;
@@ -486,17 +474,13 @@ namespace LanraFen.Services.File
             folder.FilePath = newPath;
             foreach (Snippet snippet in folder.Snippets)
             {
-                if (snippet.FilePath == null)
-                    continue;
                 string snippetPath = Path.Combine(newPath, Path.GetFileName(snippet.FilePath));
                 _MoveHotKeyPath(snippet.FilePath, snippetPath);
                 snippet.FilePath = snippetPath;
             }
-            foreach (Folder child in folder.ChildFolders)
+            foreach (FileFolder child in folder.ChildFolders)
             {
-                FileFolder fileChild = child as FileFolder;
-                if (fileChild != null)
-                    _Relocate(fileChild, Path.Combine(newPath, Path.GetFileName(fileChild.FilePath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar))));
+                _Relocate(child, Path.Combine(newPath, Path.GetFileName(child.FilePath.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar))));
             }
         }
 
@@ -526,9 +510,7 @@ namespace LanraFen.Services.File
                     setting = config.HotKeys.HotKeyForFilePath(snippet.FilePath);
                 if (setting == null)
                     continue;
-                IHotKeyService hotKeyService = _WorkItem.Services.Get<IHotKeyService>();
-                if (hotKeyService != null)
-                    hotKeyService.DeregisterHotKey(setting.HotKeyModifiers, setting.HotKeyKey);
+                _WorkItem.Services.Get<IHotKeyService>().DeregisterHotKey(setting.HotKeyModifiers, setting.HotKeyKey);
                 config.HotKeys.Remove(setting);
                 dropped = true;
             }
@@ -662,7 +644,7 @@ namespace LanraFen.Services.File
                 return string.Empty;
 
             ICategoryUtil categories = _WorkItem.Services.Get<ICategoryUtil>();
-            Category category = categories == null ? null : (categories.GetCategory(snippet.Category) ?? categories.GetDefaultCategory());
+            Category category = categories.GetCategory(snippet.Category) ?? categories.GetDefaultCategory();
             string start = category == null || string.IsNullOrEmpty(category.LineComment) ? string.Empty : category.LineComment + " ";
             string end = category == null || string.IsNullOrEmpty(category.LineCommentEnd) ? string.Empty : " " + category.LineCommentEnd;
 

@@ -124,13 +124,11 @@ namespace LanraFen.Services.File.Controls
         }
 
         /// <summary>
-        /// Saves the edited list as the user's categories and the chosen default. Nothing is saved
-        /// while the page has errors.
+        /// Saves the edited list as the user's categories and the chosen default (the dialog saves
+        /// only pages without errors).
         /// </summary>
         public void SaveConfig(SnipItConfig config)
         {
-            if (HasErrors)
-                return;
             if (_WasChanged)
                 _CategoryUtil.UpdateCategories(_ReadCategories());
             if (cboDefault.SelectedItem != null)
