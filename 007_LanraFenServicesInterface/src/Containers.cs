@@ -29,19 +29,18 @@ namespace LanraFen.Services.Interface
     }
 
     /// <summary>
-    /// Data dropped or pasted to become a snippet, with the snippet and folder it landed on.
+    /// Data dropped or pasted to become a snippet, with the snippet it landed on. The callers also
+    /// pass the folder it landed on; nothing reads it back.
     /// </summary>
     public class SnippetEventArgs : EventArgs
     {
         private IDataObject _Data;
         private Snippet _Snippet;
-        private Folder _Folder;
 
         public SnippetEventArgs(IDataObject data, Snippet snippet, Folder folder)
         {
             _Data = data;
             _Snippet = snippet;
-            _Folder = folder;
         }
 
         public IDataObject Data
@@ -52,11 +51,6 @@ namespace LanraFen.Services.Interface
         public Snippet Snippet
         {
             get { return _Snippet; }
-        }
-
-        public Folder Folder
-        {
-            get { return _Folder; }
         }
     }
 }

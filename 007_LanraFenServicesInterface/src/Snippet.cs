@@ -72,12 +72,12 @@ namespace LanraFen.Services.Interface
         }
 
         /// <summary>
-        /// Never null, also after deserialisation of a file without tags.
+        /// Starts empty, so a file without tags reads as no tags.
         /// </summary>
         public List<string> Tags
         {
             get { return _Tags; }
-            set { _Tags = value ?? new List<string>(); }
+            set { _Tags = value; }
         }
 
         /// <summary>
