@@ -20,16 +20,12 @@ namespace LanraFen.Infrastructure.Interface
         #region Properties
 
         /// <summary>
-        /// The view; setting it calls OnViewSet.
+        /// The view.
         /// </summary>
         public TView View
         {
             get { return _View; }
-            set
-            {
-                _View = value;
-                OnViewSet();
-            }
+            set { _View = value; }
         }
 
         /// <summary>
@@ -45,13 +41,6 @@ namespace LanraFen.Infrastructure.Interface
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Called when View is set.
-        /// </summary>
-        protected virtual void OnViewSet()
-        {
-        }
 
         /// <summary>
         /// Called by the view once it is loaded.
@@ -72,10 +61,7 @@ namespace LanraFen.Infrastructure.Interface
         /// </summary>
         public void CloseView()
         {
-            if (_WorkItem != null && _View != null)
-            {
-                _WorkItem.SmartParts.Remove(_View);
-            }
+            _WorkItem.SmartParts.Remove(_View);
         }
 
         /// <summary>
@@ -86,13 +72,10 @@ namespace LanraFen.Infrastructure.Interface
             _WorkItem.RootWorkItem.Services.Get<IExceptionService>(true).HandleException(ex, code);
         }
 
+        /// <summary>
+        /// The views dispose their presenter with themselves; a presenter holds nothing to release.
+        /// </summary>
         public void Dispose()
-        {
-            Dispose(true);
-            GC.SuppressFinalize(this);
-        }
-
-        protected virtual void Dispose(bool disposing)
         {
         }
 

@@ -54,12 +54,8 @@ namespace LanraFen.Infrastructure.Library
         /// </summary>
         protected override void Start()
         {
-            if (_Splash != null)
-            {
-                _Splash.Close();
-                _Splash.Dispose();
-                _Splash = null;
-            }
+            _Splash.Close();
+            _Splash.Dispose();
             base.Start();
         }
 

@@ -12,13 +12,6 @@ namespace LanraFen.UI.Controls
         private ContextMenuStrip _ContextMenuStrip;
         #endregion
 
-        #region Constructors
-        public MenuedNode()
-            : base()
-        {
-        }
-        #endregion
-
         #region Properties
         /// <summary>
         /// The node's menu; null shows none.

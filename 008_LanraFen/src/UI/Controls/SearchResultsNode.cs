@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using LanraFen.Infrastructure.Shell.Properties;
 
 namespace LanraFen.UI.Controls
@@ -14,7 +13,6 @@ namespace LanraFen.UI.Controls
             : base()
         {
             Image = Resources.Search;
-            DragOverEffect = DragDropEffects.None;
         }
         #endregion
     }

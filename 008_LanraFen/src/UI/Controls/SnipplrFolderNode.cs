@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using LanraFen.Services.Interface;
 using LanraFen.Infrastructure.Shell.Properties;
 
@@ -10,7 +9,7 @@ namespace LanraFen.UI.Controls
     /// commands, drops and moves of collections never act on it; removing the folder removes the
     /// node.
     /// </summary>
-    public class SnipplrFolderNode : MenuedNode, IFolderContainer
+    public class SnipplrFolderNode : MenuedNode
     {
         #region Fields
         private Folder _Folder;
@@ -27,7 +26,6 @@ namespace LanraFen.UI.Controls
             _Folder = folder;
             folder.Container = this;
             Text = folder.Name;
-            DragOverEffect = DragDropEffects.None;
 
             folder.FolderRemoved += new EventHandler(Folder_FolderRemoved);
         }

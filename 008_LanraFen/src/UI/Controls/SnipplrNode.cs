@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using LanraFen.Services.Interface;
 using LanraFen.Infrastructure.Shell.Properties;
 
@@ -25,7 +24,6 @@ namespace LanraFen.UI.Controls
             _Snippet = snippet;
             snippet.Container = this;
             Image = Resources.File;
-            DragOverEffect = DragDropEffects.None;
             _SetProperties();
 
             snippet.SnippetChanged += new EventHandler(Snippet_SnippetChanged);

@@ -32,14 +32,14 @@ namespace LanraFen.UI.Dialogs
             LicenseMgr license = new LicenseMgr(config.LicenseKey);
             lblVersion.Text = string.Format("Version {0}.{1}", license.MajorVersion, license.MinorVersion);
             lblLicense.Text = license.GetMessage();
-            txtKey.Text = config.LicenseKey ?? string.Empty;
+            txtKey.Text = config.LicenseKey;
         }
         #endregion
 
         #region Events
         private void btnOK_Click(object sender, EventArgs e)
         {
-            _Config.LicenseKey = txtKey.Text.Trim();
+            _Config.LicenseKey = txtKey.Text;
             this.DialogResult = DialogResult.OK;
             this.Close();
         }

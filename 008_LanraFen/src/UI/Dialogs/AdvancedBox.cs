@@ -23,28 +23,20 @@ namespace LanraFen.UI.Dialogs
         #endregion
 
         #region Constructors
-        /// <summary>
-        /// providers may be null, which gives a dialog without pages.
-        /// </summary>
         public AdvancedBox(SnipItConfig config, IAdvancedSettingsProviderService providers)
         {
             _Config = config;
             InitializeComponent();
 
-            if (providers != null)
+            foreach (string key in providers.GetKeys())
             {
-                foreach (string key in providers.GetKeys())
-                {
-                    IAdvancedSettingsProvider provider = providers.GetProvider(key);
-                    if (provider == null)
-                        continue;
-                    UserControl control = provider.GetControl();
-                    control.Dock = DockStyle.Fill;
-                    TabPage page = new TabPage(key);
-                    page.Controls.Add(control);
-                    tabPages.TabPages.Add(page);
-                    _Providers.Add(provider);
-                }
+                IAdvancedSettingsProvider provider = providers.GetProvider(key);
+                UserControl control = provider.GetControl();
+                control.Dock = DockStyle.Fill;
+                TabPage page = new TabPage(key);
+                page.Controls.Add(control);
+                tabPages.TabPages.Add(page);
+                _Providers.Add(provider);
             }
         }
         #endregion
