@@ -34,11 +34,6 @@ namespace Microsoft.Practices.CompositeUI
 
         #region Properties
 
-        public int Count
-        {
-            get { return _Items.Count; }
-        }
-
         /// <summary>
         /// The item with this id here or in the nearest parent that has it; null when none has
         /// (for Commands, a new command is created here instead).
@@ -69,14 +64,6 @@ namespace Microsoft.Practices.CompositeUI
         #endregion
 
         #region Methods
-
-        /// <summary>
-        /// Adds an existing object under a new id and builds it up.
-        /// </summary>
-        public void Add(TItem item)
-        {
-            Add(item, Guid.NewGuid().ToString());
-        }
 
         /// <summary>
         /// Adds an existing object under the id and builds it up (once per object).

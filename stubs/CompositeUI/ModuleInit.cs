@@ -3,14 +3,10 @@ namespace Microsoft.Practices.CompositeUI
 {
     /// <summary>
     /// Base of a module's entry class. The module loader builds it through the root work item,
-    /// calls AddServices on every module, then Load on each.
+    /// then calls Load on each.
     /// </summary>
     public class ModuleInit
     {
-        public virtual void AddServices()
-        {
-        }
-
         public virtual void Load()
         {
         }

@@ -48,7 +48,7 @@ namespace Microsoft.Practices.CompositeUI
             _WorkItems = new ManagedObjectCollection<WorkItem>(this, w => w.WorkItems, null);
             _SmartParts = new ManagedObjectCollection<object>(this, w => w.SmartParts, null);
             _Workspaces = new ManagedObjectCollection<IWorkspace>(this, w => w.Workspaces, null);
-            _Commands = new ManagedObjectCollection<Command>(this, w => w.Commands, name => new Command(name));
+            _Commands = new ManagedObjectCollection<Command>(this, w => w.Commands, name => new Command());
             _UIExtensionSites = new UIExtensionSiteCollection(this);
         }
 

@@ -14,9 +14,7 @@ namespace Microsoft.Practices.CompositeUI.Commands
         /// <summary>Invokers enabled and visible.</summary>
         Enabled,
         /// <summary>Invokers disabled.</summary>
-        Disabled,
-        /// <summary>Invokers disabled and hidden.</summary>
-        Unavailable
+        Disabled
     }
 
     /// <summary>
@@ -41,44 +39,31 @@ namespace Microsoft.Practices.CompositeUI.Commands
 
     /// <summary>
     /// A named command: its handlers (ExecuteAction), the UI elements that invoke it, and its
-    /// status, which enables, disables or hides those elements.
+    /// status, which enables or disables those elements.
     /// </summary>
     public class Command
     {
         #region Fields
 
-        private string _Name;
         private CommandStatus _Status = CommandStatus.Enabled;
         private List<object> _Invokers = new List<object>();
 
         #endregion
 
-        public Command(string name)
-        {
-            _Name = name;
-        }
-
         #region Properties
 
-        public string Name
-        {
-            get { return _Name; }
-        }
-
         /// <summary>
-        /// Setting it applies the status to every invoker: Enabled only when Enabled; hidden when
-        /// Unavailable, shown again when it leaves Unavailable.
+        /// Setting it applies the status to every invoker: enabled only when Enabled.
         /// </summary>
         public CommandStatus Status
         {
             get { return _Status; }
             set
             {
-                CommandStatus old = _Status;
                 _Status = value;
                 foreach (object invoker in _Invokers)
                 {
-                    ApplyStatus(invoker, old);
+                    ApplyStatus(invoker);
                 }
             }
         }
@@ -119,10 +104,10 @@ namespace Microsoft.Practices.CompositeUI.Commands
             InvokerSink sink = new InvokerSink(this);
             eventInfo.AddEventHandler(invoker, Delegate.CreateDelegate(eventInfo.EventHandlerType, sink, InvokerSink.HandleMethod));
             _Invokers.Add(invoker);
-            ApplyStatus(invoker, CommandStatus.Enabled);
+            ApplyStatus(invoker);
         }
 
-        private void ApplyStatus(object invoker, CommandStatus oldStatus)
+        private void ApplyStatus(object invoker)
         {
             bool enabled = _Status == CommandStatus.Enabled;
             ToolStripItem item = invoker as ToolStripItem;
@@ -135,19 +120,6 @@ namespace Microsoft.Practices.CompositeUI.Commands
             else if (control != null)
             {
                 control.Enabled = enabled;
-            }
-
-            bool hide = _Status == CommandStatus.Unavailable;
-            if (hide || oldStatus == CommandStatus.Unavailable)
-            {
-                if (item != null)
-                {
-                    item.Visible = !hide;
-                }
-                else if (control != null)
-                {
-                    control.Visible = !hide;
-                }
             }
         }
 

@@ -8,9 +8,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
     /// </summary>
     public enum PublicationScope
     {
-        Global,
-        WorkItem,
-        Descendants
+        Global
     }
 
     /// <summary>
@@ -31,7 +29,6 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
     public sealed class EventPublicationAttribute : Attribute
     {
         private string _Topic;
-        private PublicationScope _Scope;
 
         public EventPublicationAttribute(string topic)
             : this(topic, PublicationScope.Global)
@@ -41,17 +38,11 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
         public EventPublicationAttribute(string topic, PublicationScope scope)
         {
             _Topic = topic;
-            _Scope = scope;
         }
 
         public string Topic
         {
             get { return _Topic; }
-        }
-
-        public PublicationScope Scope
-        {
-            get { return _Scope; }
         }
     }
 

@@ -27,7 +27,7 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
                 EventTopic topic;
                 if (!_Topics.TryGetValue(topicName, out topic))
                 {
-                    topic = new EventTopic(this, topicName);
+                    topic = new EventTopic(this);
                     _Topics.Add(topicName, topic);
                 }
                 return topic;
@@ -67,18 +67,11 @@ namespace Microsoft.Practices.CompositeUI.EventBroker
     public class EventTopic
     {
         private EventTopicCollection _Owner;
-        private string _Name;
         private List<Subscription> _Subscriptions = new List<Subscription>();
 
-        internal EventTopic(EventTopicCollection owner, string name)
+        internal EventTopic(EventTopicCollection owner)
         {
             _Owner = owner;
-            _Name = name;
-        }
-
-        public string Name
-        {
-            get { return _Name; }
         }
 
         /// <summary>

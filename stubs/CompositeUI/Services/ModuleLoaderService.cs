@@ -17,8 +17,8 @@ namespace Microsoft.Practices.CompositeUI.Services
     /// &lt;/SolutionProfile&gt;
     /// </code>
     /// Each Type (a ModuleInit class; a full name looked up in the loaded assemblies, or an
-    /// assembly-qualified name) is built through the root work item in file order; then
-    /// AddServices is called on every module, then Load on each.
+    /// assembly-qualified name) is built through the root work item in file order; then Load is
+    /// called on each.
     /// </summary>
     public class ModuleLoaderService
     {
@@ -41,10 +41,6 @@ namespace Microsoft.Practices.CompositeUI.Services
                 modules.Add((ModuleInit)rootWorkItem.Items.AddNew(moduleType, moduleType.FullName));
             }
 
-            foreach (ModuleInit module in modules)
-            {
-                module.AddServices();
-            }
             foreach (ModuleInit module in modules)
             {
                 module.Load();

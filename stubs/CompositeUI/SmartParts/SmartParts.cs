@@ -17,8 +17,6 @@ namespace Microsoft.Practices.CompositeUI.SmartParts
     public interface ISmartPartInfo
     {
         string Title { get; set; }
-
-        string Description { get; set; }
     }
 
     public class SmartPartInfo : ISmartPartInfo

@@ -5,13 +5,11 @@ using System.Collections.Generic;
 namespace Microsoft.Practices.CompositeUI.UIElements
 {
     /// <summary>
-    /// Adds elements to (and removes them from) one UI element that serves as an extension site.
+    /// Adds elements to one UI element that serves as an extension site.
     /// </summary>
     public interface IUIElementAdapter
     {
         object Add(object uiElement);
-
-        void Remove(object uiElement);
     }
 
     /// <summary>
@@ -22,11 +20,6 @@ namespace Microsoft.Practices.CompositeUI.UIElements
         object IUIElementAdapter.Add(object uiElement)
         {
             return Add((TUIElement)uiElement);
-        }
-
-        void IUIElementAdapter.Remove(object uiElement)
-        {
-            Remove((TUIElement)uiElement);
         }
 
         protected abstract TUIElement Add(TUIElement uiElement);
