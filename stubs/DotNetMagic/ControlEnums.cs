@@ -30,7 +30,6 @@ namespace Crownwood.DotNetMagic.Controls
     /// </summary>
     public enum SelectMode
     {
-        None,
         Single
     }
 
@@ -39,7 +38,6 @@ namespace Crownwood.DotNetMagic.Controls
     /// </summary>
     public enum GradientDirection
     {
-        TopToBottom,
-        LeftToRight
+        TopToBottom
     }
 }

@@ -39,12 +39,6 @@ namespace Crownwood.DotNetMagic.Controls
             _Nodes = new NodeCollection(this);
         }
 
-        public Node(string text)
-            : this()
-        {
-            _Text = text ?? string.Empty;
-        }
-
         #endregion
 
         #region Events
@@ -200,18 +194,6 @@ namespace Crownwood.DotNetMagic.Controls
             {
                 Node parent = Parent;
                 return parent == null ? _Text : parent.FullPath + PathSeparator + _Text;
-            }
-        }
-
-        /// <summary>
-        /// Whether this node is the tree's selected node.
-        /// </summary>
-        public bool IsSelected
-        {
-            get
-            {
-                TreeControl tree = TreeControl;
-                return tree != null && tree.SelectedNode == this;
             }
         }
 

@@ -135,16 +135,6 @@ namespace Crownwood.DotNetMagic.Controls
             _Owner = owner;
         }
 
-        public int Count
-        {
-            get { return _List.Count; }
-        }
-
-        public StatusPanel this[int index]
-        {
-            get { return _List[index]; }
-        }
-
         public void Add(StatusPanel panel)
         {
             _List.Add(panel);
@@ -159,15 +149,6 @@ namespace Crownwood.DotNetMagic.Controls
             foreach (StatusPanel panel in panels)
             {
                 Add(panel);
-            }
-        }
-
-        public void Remove(StatusPanel panel)
-        {
-            if (_List.Remove(panel))
-            {
-                _Owner.Controls.Remove(panel);
-                _Owner.PerformLayout();
             }
         }
 

@@ -176,7 +176,7 @@ namespace Crownwood.DotNetMagic.Controls
         /// </summary>
         internal void RequestClose(TabGroupLeaf leaf, TabPage page)
         {
-            TGCloseRequestEventArgs e = new TGCloseRequestEventArgs(leaf, page);
+            TGCloseRequestEventArgs e = new TGCloseRequestEventArgs();
             OnPageCloseRequest(e);
             if (!e.Cancel)
             {
@@ -201,24 +201,6 @@ namespace Crownwood.DotNetMagic.Controls
     /// </summary>
     public class TGCloseRequestEventArgs : CancelEventArgs
     {
-        private TabGroupLeaf _Leaf;
-        private TabPage _TabPage;
-
-        public TGCloseRequestEventArgs(TabGroupLeaf leaf, TabPage tabPage)
-        {
-            _Leaf = leaf;
-            _TabPage = tabPage;
-        }
-
-        public TabGroupLeaf Leaf
-        {
-            get { return _Leaf; }
-        }
-
-        public TabPage TabPage
-        {
-            get { return _TabPage; }
-        }
     }
 
     /// <summary>
@@ -237,11 +219,6 @@ namespace Crownwood.DotNetMagic.Controls
             _TabControl.Dock = DockStyle.Fill;
             _TabControl.MouseUp += new MouseEventHandler(TabControl_MouseUp);
             _TabPages = new TabPageCollection(this);
-        }
-
-        public TabbedGroups TabbedGroups
-        {
-            get { return _TabbedGroups; }
         }
 
         public TabPageCollection TabPages
@@ -311,24 +288,6 @@ namespace Crownwood.DotNetMagic.Controls
             }
         }
 
-        public void Clear()
-        {
-            foreach (TabPage page in _List.ToArray())
-            {
-                Remove(page);
-            }
-        }
-
-        public bool Contains(TabPage page)
-        {
-            return _List.Contains(page);
-        }
-
-        public int IndexOf(TabPage page)
-        {
-            return _List.IndexOf(page);
-        }
-
         /// <summary>
         /// The first page with the title that is not in skip, or null.
         /// </summary>
@@ -377,10 +336,6 @@ namespace Crownwood.DotNetMagic.Controls
         private System.Windows.Forms.TabPage _Page = new System.Windows.Forms.TabPage();
         private Control _Control;
         private TabGroupLeaf _Leaf;
-
-        public TabPage()
-        {
-        }
 
         public TabPage(string title, Control control)
         {
@@ -436,10 +391,9 @@ namespace Crownwood.DotNetMagic.Controls
         /// <summary>
         /// The leaf holding the page, or null.
         /// </summary>
-        public TabGroupLeaf Leaf
+        internal TabGroupLeaf Leaf
         {
-            get { return _Leaf; }
-            internal set { _Leaf = value; }
+            set { _Leaf = value; }
         }
 
         internal System.Windows.Forms.TabPage Page

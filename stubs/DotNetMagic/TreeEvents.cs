@@ -43,21 +43,10 @@ namespace Crownwood.DotNetMagic.Controls
     }
 
     /// <summary>
-    /// The node the user started to drag.
+    /// Arguments of NodeDrag, raised when the user starts to drag a node.
     /// </summary>
     public class StartDragEventArgs : CancelEventArgs
     {
-        private Node _Node;
-
-        public StartDragEventArgs(Node node)
-        {
-            _Node = node;
-        }
-
-        public Node Node
-        {
-            get { return _Node; }
-        }
     }
 
     public delegate void NodeEventHandler(TreeControl sender, NodeEventArgs e);
