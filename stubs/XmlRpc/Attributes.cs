@@ -33,10 +33,6 @@ namespace CookComputing.XmlRpc
     {
         private string _Method;
 
-        public XmlRpcMethodAttribute()
-        {
-        }
-
         public XmlRpcMethodAttribute(string method)
         {
             _Method = method;
@@ -57,8 +53,7 @@ namespace CookComputing.XmlRpc
     /// </summary>
     public enum MappingAction
     {
-        Ignore,
-        Error
+        Ignore
     }
 
     /// <summary>
@@ -67,19 +62,8 @@ namespace CookComputing.XmlRpc
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Interface | AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method)]
     public class XmlRpcMissingMappingAttribute : Attribute
     {
-        private MappingAction _Action;
-
         public XmlRpcMissingMappingAttribute(MappingAction action)
         {
-            _Action = action;
-        }
-
-        /// <summary>
-        /// The declared action.
-        /// </summary>
-        public MappingAction Action
-        {
-            get { return _Action; }
         }
     }
 }

@@ -13,27 +13,23 @@ namespace CookComputing.XmlRpc
     public class XmlRpcFaultException : Exception
     {
         private int _FaultCode;
-        private string _FaultString;
 
         public XmlRpcFaultException(int faultCode, string faultString)
             : base("Server returned a fault exception: [" + faultCode + "] " + faultString)
         {
             _FaultCode = faultCode;
-            _FaultString = faultString;
         }
 
         protected XmlRpcFaultException(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
             _FaultCode = info.GetInt32("FaultCode");
-            _FaultString = info.GetString("FaultString");
         }
 
         public override void GetObjectData(SerializationInfo info, StreamingContext context)
         {
             base.GetObjectData(info, context);
             info.AddValue("FaultCode", _FaultCode);
-            info.AddValue("FaultString", _FaultString);
         }
 
         /// <summary>
@@ -42,14 +38,6 @@ namespace CookComputing.XmlRpc
         public int FaultCode
         {
             get { return _FaultCode; }
-        }
-
-        /// <summary>
-        /// The faultString member of the fault.
-        /// </summary>
-        public string FaultString
-        {
-            get { return _FaultString; }
         }
     }
 }

@@ -10,9 +10,9 @@ using System.Xml;
 namespace CookComputing.XmlRpc
 {
     /// <summary>
-    /// Writes methodCall documents and reads methodResponse documents. Types: int (i4/int),
-    /// string, bool, double, DateTime (dateTime.iso8601), arrays, and classes/structs through
-    /// their public fields (members missing on either side are ignored).
+    /// Writes methodCall documents (string and int parameters) and reads methodResponse documents.
+    /// Types read: int (i4/int), string, bool, double, DateTime (dateTime.iso8601), arrays, and
+    /// classes/structs through their public fields (members missing on either side are ignored).
     /// </summary>
     internal static class XmlRpcSerializer
     {
@@ -54,38 +54,10 @@ namespace CookComputing.XmlRpc
             w.WriteStartElement("value");
             if (value is string)
                 w.WriteElementString("string", (string)value);
-            else if (value is int || value is short || value is byte)
-                w.WriteElementString("i4", Convert.ToInt32(value).ToString(CultureInfo.InvariantCulture));
-            else if (value is bool)
-                w.WriteElementString("boolean", (bool)value ? "1" : "0");
-            else if (value is double || value is float)
-                w.WriteElementString("double", Convert.ToDouble(value).ToString("R", CultureInfo.InvariantCulture));
-            else if (value is DateTime)
-                w.WriteElementString("dateTime.iso8601", ((DateTime)value).ToString(DateFormat, CultureInfo.InvariantCulture));
-            else if (value is Array)
-            {
-                w.WriteStartElement("array");
-                w.WriteStartElement("data");
-                foreach (object item in (Array)value)
-                    WriteValue(w, item);
-                w.WriteEndElement();
-                w.WriteEndElement();
-            }
+            else if (value is int)
+                w.WriteElementString("i4", ((int)value).ToString(CultureInfo.InvariantCulture));
             else
-            {
-                w.WriteStartElement("struct");
-                foreach (FieldInfo field in value.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                {
-                    object fv = field.GetValue(value);
-                    if (fv == null)
-                        continue;
-                    w.WriteStartElement("member");
-                    w.WriteElementString("name", field.Name);
-                    WriteValue(w, fv);
-                    w.WriteEndElement();
-                }
-                w.WriteEndElement();
-            }
+                throw new NotSupportedException("Parameter type " + value.GetType().FullName);
             w.WriteEndElement();
         }
 
