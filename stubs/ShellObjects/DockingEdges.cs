@@ -24,7 +24,6 @@ namespace LogicNP.ShellObjects
         Left = 1,
         Top = 2,
         Right = 4,
-        Bottom = 8,
-        All = Left | Top | Right | Bottom
+        Bottom = 8
     }
 }

@@ -39,7 +39,7 @@ namespace LogicNP.ShellObjects
 
         #region Constructors
 
-        public ShellAppBar()
+        public ShellAppBar(IContainer container)
         {
             _MoveTimer = new Timer();
             _MoveTimer.Interval = 300;
@@ -47,11 +47,6 @@ namespace LogicNP.ShellObjects
             _HideTimer = new Timer();
             _HideTimer.Interval = 250;
             _HideTimer.Tick += new EventHandler(HideTimer_Tick);
-        }
-
-        public ShellAppBar(IContainer container)
-            : this()
-        {
             if (container != null)
             {
                 container.Add(this);
