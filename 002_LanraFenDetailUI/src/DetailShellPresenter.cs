@@ -23,11 +23,6 @@ namespace LanraFen.DetailUI
             base.OnViewReady();
         }
 
-        public override void OnCloseView()
-        {
-            base.CloseView();
-        }
-
         #region Event handlers
 
         [EventSubscription("StatusUpdate", ThreadOption.UserInterface)]
@@ -65,7 +60,7 @@ namespace LanraFen.DetailUI
             try
             {
                 IFileSnippetService fileService = base.WorkItem.Services.Get<IFileSnippetService>();
-                View.ReadOnly = e.Data != null && fileService.IsReadOnly(e.Data);
+                View.ReadOnly = fileService.IsReadOnly(e.Data);
                 View.Edit = false;
             }
             catch (Exception ex)

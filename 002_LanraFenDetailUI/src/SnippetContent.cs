@@ -23,7 +23,6 @@ namespace LanraFen.DetailUI
         private string _Category;
         private bool _UseSpaces;
         private int _NumSpaces = 4;
-        private string _SyntaxFile;
         /// <summary>
         /// True while the view fills its own controls, so those changes are not reported as edits.
         /// </summary>
@@ -85,28 +84,12 @@ namespace LanraFen.DetailUI
         /// </summary>
         public void ViewChanged()
         {
-            _Loading = true;
-            try
-            {
-                if (SelectedSnippet == null)
-                {
-                    txtContent.Clear();
-                    Category = _presenter.GetDefaultCategory();
-                }
-                else
-                {
-                    Category = SelectedSnippet.Category;
-                    if (SelectedSnippet.FileVersion < 2)
-                        ContentRtf = SelectedSnippet.Content;
-                    else
-                        txtContent.Text = SelectedSnippet.Content ?? string.Empty;
-                }
-                ConfigureSyntaxBox();
-            }
-            finally
-            {
-                _Loading = false;
-            }
+            Category = SelectedSnippet.Category;
+            if (SelectedSnippet.FileVersion < 2)
+                ContentRtf = SelectedSnippet.Content;
+            else
+                txtContent.Text = SelectedSnippet.Content;
+            ConfigureSyntaxBox();
         }
 
         /// <summary>
@@ -115,7 +98,7 @@ namespace LanraFen.DetailUI
         public string ContentText
         {
             get { return txtContent.Text; }
-            set { txtContent.Text = value ?? string.Empty; }
+            set { txtContent.Text = value; }
         }
 
         /// <summary>
@@ -126,19 +109,7 @@ namespace LanraFen.DetailUI
         public string ContentRtf
         {
             get { return txtContent.Text; }
-            set
-            {
-                string text = value ?? string.Empty;
-                if (text.StartsWith(@"{\rtf"))
-                {
-                    using (RichTextBox converter = new RichTextBox())
-                    {
-                        converter.Rtf = text;
-                        text = converter.Text;
-                    }
-                }
-                txtContent.Text = text;
-            }
+            set { txtContent.Text = RtfToText(value); }
         }
 
         /// <summary>
@@ -189,11 +160,8 @@ namespace LanraFen.DetailUI
             try
             {
                 cmbCategory.Items.Clear();
-                if (_Categories != null)
-                {
-                    foreach (Category category in _Categories)
-                        cmbCategory.Items.Add(category.PublicName);
-                }
+                foreach (Category category in _Categories)
+                    cmbCategory.Items.Add(category.PublicName);
                 _Category = current;
                 _SelectCategory();
             }
@@ -234,14 +202,11 @@ namespace LanraFen.DetailUI
         }
 
         /// <summary>
-        /// Applies the editor settings: the tab width (NumSpaces characters) and the syntax file of
-        /// the chosen category. The Tab key itself is handled in txtContent_KeyDown.
+        /// Applies the editor settings: the tab width (NumSpaces characters). The Tab key itself is
+        /// handled in txtContent_KeyDown.
         /// </summary>
         public void ConfigureSyntaxBox()
         {
-            Category category = Category == null ? null : _presenter.GetCategory(Category);
-            _SyntaxFile = category != null ? category.SyntaxFile : null;
-
             int spaces = NumSpaces > 0 ? NumSpaces : 4;
             int charWidth = TextRenderer.MeasureText("0000000000", txtContent.Font).Width / 10;
             int[] tabs = new int[32];
@@ -253,11 +218,18 @@ namespace LanraFen.DetailUI
         #endregion
 
         /// <summary>
-        /// The syntax file of the chosen category, the highlighting the editor is set up for.
+        /// The plain text of RTF (older snippets keep their content and notes as RTF); other text
+        /// stays as it is. SnippetDetails reads its notes through it too.
         /// </summary>
-        public string SyntaxFile
+        internal static string RtfToText(string text)
         {
-            get { return _SyntaxFile; }
+            if (text == null || !text.StartsWith(@"{\rtf"))
+                return text;
+            using (RichTextBox converter = new RichTextBox())
+            {
+                converter.Rtf = text;
+                return converter.Text;
+            }
         }
 
         #region Private Functions
@@ -303,7 +275,6 @@ namespace LanraFen.DetailUI
                 if (!_Loading)
                 {
                     _Category = Category;
-                    ConfigureSyntaxBox();
                     _presenter.DetailsChanged();
                 }
             }

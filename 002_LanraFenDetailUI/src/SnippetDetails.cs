@@ -76,27 +76,19 @@ namespace LanraFen.DetailUI
         /// </summary>
         public void ViewChanged()
         {
-            _Loading = true;
-            try
-            {
-                Snippet snippet = SelectedSnippet;
-                ReferenceUrl = snippet != null ? snippet.ReferenceUrl : string.Empty;
-                Notes = snippet != null ? snippet.Notes : string.Empty;
-                Tags = snippet != null ? snippet.TagString : string.Empty;
-                DisableAutoComments = snippet != null && snippet.DisableAutoComments;
-                _HotKeyAllowed = snippet == null || snippet.CanMapToHotKey();
-                _UpdateHotKeyBox();
-            }
-            finally
-            {
-                _Loading = false;
-            }
+            Snippet snippet = SelectedSnippet;
+            ReferenceUrl = snippet.ReferenceUrl;
+            Notes = snippet.Notes;
+            Tags = snippet.TagString;
+            DisableAutoComments = snippet.DisableAutoComments;
+            _HotKeyAllowed = snippet.CanMapToHotKey();
+            _UpdateHotKeyBox();
         }
 
         public string ReferenceUrl
         {
             get { return txtReferenceUrl.Text; }
-            set { txtReferenceUrl.Text = value ?? string.Empty; }
+            set { txtReferenceUrl.Text = value; }
         }
 
         /// <summary>
@@ -106,25 +98,13 @@ namespace LanraFen.DetailUI
         public string Notes
         {
             get { return txtNotes.Text; }
-            set
-            {
-                string text = value ?? string.Empty;
-                if (text.StartsWith(@"{\rtf"))
-                {
-                    using (RichTextBox converter = new RichTextBox())
-                    {
-                        converter.Rtf = text;
-                        text = converter.Text;
-                    }
-                }
-                txtNotes.Text = text;
-            }
+            set { txtNotes.Text = SnippetContent.RtfToText(value); }
         }
 
         public string NotesText
         {
             get { return txtNotes.Text; }
-            set { txtNotes.Text = value ?? string.Empty; }
+            set { txtNotes.Text = value; }
         }
 
         /// <summary>
@@ -134,7 +114,7 @@ namespace LanraFen.DetailUI
         public string Tags
         {
             get { return txtTags.Text; }
-            set { txtTags.Text = value ?? string.Empty; }
+            set { txtTags.Text = value; }
         }
 
         /// <summary>

@@ -18,26 +18,11 @@ namespace LanraFen.DetailUI
         [EventPublication("SnippetEdited")]
         public event EventHandler SnippetEditing;
 
-        public override void OnViewReady()
-        {
-            base.OnViewReady();
-        }
-
-        public override void OnCloseView()
-        {
-            base.CloseView();
-        }
-
         /// <summary>
         /// True while the presenter writes into the view, so change events raised by that filling
         /// are not reported as user edits.
         /// </summary>
         private bool _settingValues = false;
-        public bool SettingValues
-        {
-            get { return _settingValues; }
-            set { _settingValues = value; }
-        }
 
         #region Event handlers
 
@@ -56,8 +41,8 @@ namespace LanraFen.DetailUI
 
                 _settingValues = true;
                 View.SelectedSnippet = e.Data;
-                View.Enabled = e.Data == null || !fileService.IsReadOnly(e.Data);
-                View.HotKeySetting = e.Data != null ? config.HotKeys.HotKeyForSnippet(e.Data) : null;
+                View.Enabled = !fileService.IsReadOnly(e.Data);
+                View.HotKeySetting = config.HotKeys.HotKeyForSnippet(e.Data);
                 View.ViewChanged();
             }
             catch (Exception ex)

@@ -20,7 +20,7 @@ namespace LanraFen.DetailUI
 
         private WelcomeViewPresenter _presenter;
         /// <summary>
-        /// Never null: the presenter adds to it without assigning it first.
+        /// Starts empty: the presenter adds to it without assigning it first.
         /// </summary>
         private List<Folder> _Folders = new List<Folder>();
 
@@ -63,7 +63,7 @@ namespace LanraFen.DetailUI
         public List<Folder> Folders
         {
             get { return _Folders; }
-            set { _Folders = value ?? new List<Folder>(); }
+            set { _Folders = value; }
         }
 
         /// <summary>
@@ -144,8 +144,8 @@ namespace LanraFen.DetailUI
             try
             {
                 e.CancelEdit = true;
-                Folder folder = collectionListView.Items[e.Item].Tag as Folder;
-                if (folder != null && !string.IsNullOrEmpty(e.Label) && e.Label != folder.Name)
+                Folder folder = (Folder)collectionListView.Items[e.Item].Tag;
+                if (!string.IsNullOrEmpty(e.Label) && e.Label != folder.Name)
                 {
                     _presenter.RenameFolder(folder, e.Label);
                     UpdateView();
@@ -201,11 +201,10 @@ namespace LanraFen.DetailUI
                 Point position = collectionListView.PointToClient(new Point(e.X, e.Y));
                 ListViewHitTestInfo hitLocation = collectionListView.HitTest(position);
                 Folder destinationFolder = null;
-                if (hitLocation != null && hitLocation.Item != null)
+                if (hitLocation.Item != null)
                 {
-                    destinationFolder = hitLocation.Item.Tag as Folder;
-                    if (destinationFolder != null)
-                        _presenter.SetFolderSelected(destinationFolder);
+                    destinationFolder = (Folder)hitLocation.Item.Tag;
+                    _presenter.SetFolderSelected(destinationFolder);
                 }
                 _presenter.SetTextDragDropped(new SnippetEventArgs(e.Data, null, destinationFolder));
             }

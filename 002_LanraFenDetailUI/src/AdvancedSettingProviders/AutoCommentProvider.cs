@@ -170,8 +170,8 @@ namespace LanraFen.DetailUI.AdvancedSettingProviders
             chkReferenceUrl.Checked = config.AutoCommentReferenceUrl;
             chkUser.Checked = config.AutoCommentUserID;
             chkDate.Checked = config.AutoCommentDate;
-            txtIDFormat.Text = config.AutoCommentIDFormatString ?? string.Empty;
-            txtDateFormat.Text = config.AutoCommentDateFormatString ?? string.Empty;
+            txtIDFormat.Text = config.AutoCommentIDFormatString;
+            txtDateFormat.Text = config.AutoCommentDateFormatString;
         }
 
         public void SaveConfig(SnipItConfig config)

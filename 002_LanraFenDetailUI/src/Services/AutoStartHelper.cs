@@ -45,8 +45,8 @@ namespace LanraFen.DetailUI.Services
                 {
                     if (value)
                         runKey.SetValue(_ValueName, "\"" + Application.ExecutablePath + "\"");
-                    else if (runKey.GetValue(_ValueName) != null)
-                        runKey.DeleteValue(_ValueName);
+                    else
+                        runKey.DeleteValue(_ValueName, false);
                 }
             }
         }

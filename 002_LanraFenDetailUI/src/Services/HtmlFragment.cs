@@ -12,8 +12,8 @@ namespace LanraFen.DetailUI.Services
     {
         #region Private Members
 
-        private string _Selection = string.Empty;
-        private string _SourceUrl = string.Empty;
+        private string _Selection;
+        private string _SourceUrl;
 
         #endregion
 
@@ -23,36 +23,19 @@ namespace LanraFen.DetailUI.Services
         public HtmlFragment(string cfHtml)
         {
             byte[] bytes = Encoding.UTF8.GetBytes(cfHtml);
-            _SourceUrl = _ReadHeader(cfHtml, "SourceURL") ?? string.Empty;
+            _SourceUrl = _ReadHeader(cfHtml, "SourceURL");
 
             int start = _ReadOffset(cfHtml, "StartSelection");
             int end = _ReadOffset(cfHtml, "EndSelection");
             // Without a selection the fragment is the selected part.
-            if (start < 0 || end < start || end > bytes.Length)
+            if (start < 0)
             {
                 start = _ReadOffset(cfHtml, "StartFragment");
                 end = _ReadOffset(cfHtml, "EndFragment");
             }
 
-            if (start >= 0 && end >= start && end <= bytes.Length)
-            {
-                _Selection = Encoding.UTF8.GetString(bytes, start, end - start);
-            }
-            else
-            {
-                // No usable offsets: the markers, or else the whole text.
-                int startMarker = cfHtml.IndexOf("<!--StartFragment-->", StringComparison.OrdinalIgnoreCase);
-                int endMarker = cfHtml.IndexOf("<!--EndFragment-->", StringComparison.OrdinalIgnoreCase);
-                if (startMarker >= 0 && endMarker > startMarker)
-                {
-                    startMarker += "<!--StartFragment-->".Length;
-                    _Selection = cfHtml.Substring(startMarker, endMarker - startMarker);
-                }
-                else
-                {
-                    _Selection = cfHtml;
-                }
-            }
+            // Text without a header is the fragment itself.
+            _Selection = start < 0 ? cfHtml : Encoding.UTF8.GetString(bytes, start, end - start);
         }
 
         /// <summary>
@@ -64,7 +47,7 @@ namespace LanraFen.DetailUI.Services
         }
 
         /// <summary>
-        /// The address of the page the HTML was copied from; empty when the header has none.
+        /// The address of the page the HTML was copied from; null when the header has none.
         /// </summary>
         public string SourceUrl
         {
