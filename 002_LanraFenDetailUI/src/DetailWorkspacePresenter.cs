@@ -211,9 +211,12 @@ namespace LanraFen.DetailUI
             try
             {
                 // The description is added to the recent list before DisplayExisting, because with
-                // no selection DisplayExisting copies the text box into the label.
+                // no selection DisplayExisting copies the text box into the label. isChanging keeps
+                // the rewritten description from raising SnippetEdited.
+                isChanging = true;
                 View.AddRecent();
                 View.DisplayExisting();
+                isChanging = false;
             }
             catch (Exception ex)
             {

@@ -235,7 +235,7 @@ namespace LanraFen.DetailUI
         #region Private Functions
 
         /// <summary>
-        /// Selects _Category in the list, or the default category when the list does not have it.
+        /// Selects _Category's category in the list, or the default category when there is none.
         /// </summary>
         private void _SelectCategory()
         {
@@ -243,10 +243,9 @@ namespace LanraFen.DetailUI
             _Loading = true;
             try
             {
-                int index = _Category == null ? -1 : cmbCategory.Items.IndexOf(_Category);
-                // An unknown category shows as the default one.
-                if (index < 0 && cmbCategory.Items.Count > 0)
-                    index = cmbCategory.Items.IndexOf(_presenter.GetDefaultCategory());
+                // A public or internal name (a Snipplr language id) selects its category; an
+                // unknown one shows as the default one.
+                int index = cmbCategory.Items.IndexOf(_presenter.GetCategory(_Category).PublicName);
                 cmbCategory.SelectedIndex = index;
             }
             finally

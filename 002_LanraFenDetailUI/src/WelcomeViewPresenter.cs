@@ -17,6 +17,8 @@ namespace LanraFen.DetailUI
     {
         public override void OnViewReady()
         {
+            // The menu item and the tool button invoke the root work item's GoHome.
+            WorkItem.RootWorkItem.Commands["GoHome"].ExecuteAction += HomeHandler;
             base.OnViewReady();
         }
 

@@ -106,6 +106,9 @@ namespace LanraFen.Snipplr
             try
             {
                 this.SelectedSnipplrSnippet = e.Data;
+
+                // A Snipplr snippet is already published, so selecting one turns Publish off.
+                this.WorkItem.Commands["PublishSnippet"].Status = CommandStatus.Disabled;
             }
             catch (System.Exception ex)
             {

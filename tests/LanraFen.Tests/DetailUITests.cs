@@ -189,11 +189,49 @@ namespace LanraFen.Tests
             Assert.Empty(_Errors.Codes);
         }
 
+        [Fact]
+        public void SavingASnippetWhoseDescriptionIsInTheRecentListLeavesEditMode()
+        {
+            Snippet first = Saved("first");
+            Saved("second");
+            Publish("SnippetSelected", first);
+            Type("txtTags", "changed");
+            Click("&File", "&Save Snippet");
+            Assert.False(Item("&File", "&Save Snippet").Enabled);
+            Assert.False(Item("&File", "Cancel Edit").Enabled);
+            Assert.Empty(_Errors.Codes);
+        }
+
+        [Fact]
+        public void HomeFromTheMenuShowsTheCollectionCount()
+        {
+            Publish("FolderSelected", _Folder);
+            Assert.Equal("0 Items", Shell.StatusMessage);
+            Click("&File", "Home");
+            Assert.Equal("1 Item", Shell.StatusMessage);
+            Assert.Empty(_Errors.Codes);
+        }
+
+        [Fact]
+        public void ASnipplrSnippetShowsTheCategoryOfItsLanguageId()
+        {
+            Snippet snippet = new Folder { Name = "Published Snippets" }.CreateSubfolder("csharp").CreateSnippet("Hello");
+            snippet.Category = "csharp";
+            Publish("SnipplrSnippetSelected", snippet);
+            Assert.Equal("C#", Content.Category);
+            Assert.Empty(_Errors.Codes);
+        }
+
         #region Helpers
 
         private ISnippetContent Content
         {
             get { return _Detail.SmartParts.Get<SnippetContent>("ContentViewID"); }
+        }
+
+        private IDetailShell Shell
+        {
+            get { return _Detail.SmartParts.Get<DetailShell>("DetailShell"); }
         }
 
         private ISnippetDetails Details

@@ -169,6 +169,19 @@ namespace LanraFen.Tests
         }
 
         [Fact]
+        public void SelectingASnipplrSnippetTurnsPublishOff()
+        {
+            Load();
+            ToolStripItem button = _Toolbar.Items.Cast<ToolStripItem>().Single(i => i.ToolTipText == "Publish Snippet to Snipplr");
+            Publish<Snippet>("SnippetSelected", new Snippet { Description = "Local", Category = "Text", Content = "local" });
+            Assert.True(button.Enabled);
+            Publish<Snippet>("SnipplrSnippetSelected", Find(Published, "Hello"));
+            Assert.False(button.Enabled);
+            Assert.False(Item(_FileMenu.DropDownItems, "Publish Snippet to Snipplr").Enabled);
+            Assert.Empty(_Errors.Codes);
+        }
+
+        [Fact]
         public void RemoveTakesFavouritesOffAndDeletesOwnSnippetsAndCopyWorksFromBothMenus()
         {
             Load();
