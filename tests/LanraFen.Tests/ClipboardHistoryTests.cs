@@ -86,7 +86,7 @@ namespace LanraFen.Tests
         }
 
         [Fact]
-        public void RecopyPutsTheSelectedClippingBackAndClearEmptiesTheFolder()
+        public void RecopyPutsTheSelectedClippingBackAndClearEmptiesTheFolderAndTellsTheShellOnlyWhileShown()
         {
             Copy("one");
             Copy("two");
@@ -97,6 +97,15 @@ namespace LanraFen.Tests
 
             _Root.Commands["ClearClipboardHistory"].Execute();
             Assert.Empty(_Shell.Folder.Snippets);
+            Assert.Empty(Directory.GetFiles(_Dir));
+            Assert.Equal(1, _Shell.Cleared);
+
+            // With the history off the files still go, but the shell, which shows no folder, is
+            // not asked to empty it.
+            Copy("three");
+            _Config.ShowClipboardHistory = false;
+            _Root.EventTopics["AdvancedSettingsChanged"].Fire(this, EventArgs.Empty);
+            _Root.Commands["ClearClipboardHistory"].Execute();
             Assert.Empty(Directory.GetFiles(_Dir));
             Assert.Equal(1, _Shell.Cleared);
         }

@@ -198,7 +198,8 @@ namespace LanraFen.Services.File.ClipboardHistory
         }
 
         /// <summary>
-        /// Deletes every clipping and its file and tells the shell to empty the folder's node.
+        /// Deletes every clipping and its file and, while the folder is shown, tells the shell to
+        /// empty the folder's node.
         /// </summary>
         [CommandHandler("ClearClipboardHistory")]
         public void ClearClipboardHistoryHandler(object sender, EventArgs e)
@@ -207,7 +208,7 @@ namespace LanraFen.Services.File.ClipboardHistory
             {
                 foreach (Snippet snippet in _Folder.Snippets.ToArray())
                     _FileSnippetService.DeleteSnippet(snippet);
-                if (ClearClipboardHistory != null)
+                if (_Shown && ClearClipboardHistory != null)
                     ClearClipboardHistory(this, EventArgs.Empty);
             }
             catch (Exception ex)
