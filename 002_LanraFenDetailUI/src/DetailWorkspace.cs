@@ -88,14 +88,15 @@ namespace LanraFen.DetailUI
         {
             // Keeps the list free of duplicates, with the most recent first. For example, items
             // [A, B, C] with text B become [B, A, C].
-            int index = txtDescription.Items.IndexOf(txtDescription.Text);
+            string text = txtDescription.Text;
+            int index = txtDescription.Items.IndexOf(text);
             if(index != -1)
             {
                 txtDescription.Items.RemoveAt(index);
             }
 
             //always add at the top
-            txtDescription.Items.Insert(0, txtDescription.Text);
+            txtDescription.Items.Insert(0, text);
         }
 
         //IDetailWorkspace implementation

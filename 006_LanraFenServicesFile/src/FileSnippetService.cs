@@ -439,19 +439,23 @@ namespace LanraFen.Services.File
             CopyFolder(GetFolderPath(folder), destination, true);
         }
 
+        /// <summary>
+        /// Copies the directory as it stood when the copy began, so a destination inside it is not
+        /// copied again.
+        /// </summary>
         public void CopyFolder(string srcdir, string destdir, bool recursive)
         {
+            SearchOption depth = recursive ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            string[] directories = recursive ? Directory.GetDirectories(srcdir, "*", depth) : new string[0];
+            string[] files = Directory.GetFiles(srcdir, "*", depth);
             Directory.CreateDirectory(destdir);
-            foreach (string file in Directory.GetFiles(srcdir))
+            foreach (string directory in directories)
             {
-                System.IO.File.Copy(file, Path.Combine(destdir, Path.GetFileName(file)), true);
+                Directory.CreateDirectory(destdir + directory.Substring(srcdir.Length));
             }
-            if (recursive)
+            foreach (string file in files)
             {
-                foreach (string directory in Directory.GetDirectories(srcdir))
-                {
-                    CopyFolder(directory, Path.Combine(destdir, Path.GetFileName(directory)), true);
-                }
+                System.IO.File.Copy(file, destdir + file.Substring(srcdir.Length), true);
             }
         }
 

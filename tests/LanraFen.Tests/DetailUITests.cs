@@ -190,7 +190,7 @@ namespace LanraFen.Tests
         }
 
         [Fact]
-        public void SavingASnippetWhoseDescriptionIsInTheRecentListLeavesEditMode()
+        public void SavingASnippetWhoseDescriptionIsInTheRecentListLeavesEditModeAndPutsItFirst()
         {
             Snippet first = Saved("first");
             Saved("second");
@@ -199,6 +199,7 @@ namespace LanraFen.Tests
             Click("&File", "&Save Snippet");
             Assert.False(Item("&File", "&Save Snippet").Enabled);
             Assert.False(Item("&File", "Cancel Edit").Enabled);
+            Assert.Equal(new object[] { "first", "second" }, Find<ComboBox>("txtDescription").Items.Cast<object>());
             Assert.Empty(_Errors.Codes);
         }
 

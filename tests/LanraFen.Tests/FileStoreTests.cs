@@ -184,6 +184,23 @@ namespace LanraFen.Tests
         }
 
         [Fact]
+        public void AFolderCopiedIntoItselfOrItsSubfolderIsCopiedOnce()
+        {
+            Folder alpha = LoadThroughModule()[0];
+            Folder sub = alpha.ChildFolders[0];
+            string subPath = Path.Combine(_Dir, "Alpha", "Sub");
+
+            Store.CopyFolder(sub, sub);
+            Assert.Equal(new[] { Path.Combine(subPath, "Sub", "c.snip") }, Directory.GetFiles(Path.Combine(subPath, "Sub"), "*", SearchOption.AllDirectories));
+
+            Store.CopyFolder(alpha, sub);
+            string copy = Path.Combine(subPath, "Alpha");
+            string[] files = Directory.GetFiles(copy, "*", SearchOption.AllDirectories);
+            Array.Sort(files);
+            Assert.Equal(new[] { "a.snip", "b.snip", Path.Combine("Sub", "c.snip"), Path.Combine("Sub", "Sub", "c.snip") }, Array.ConvertAll(files, f => f.Substring(copy.Length + 1)));
+        }
+
+        [Fact]
         public void LibraryExportImportsAgain()
         {
             List<Folder> folders = LoadThroughModule();
