@@ -602,6 +602,7 @@ namespace LanraFen.Commands
 				{
 					_exportFolder(SelectedFolder, node.SelectedPath);
 				}
+				node.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -633,9 +634,10 @@ namespace LanraFen.Commands
 			}
 			foreach (Snippet s in folder.Snippets)
 			{
-				// The file name is built from the snippet Description plus the extension. Two
-				// snippets with the same description map to the same file, and the later one wins.
-				string tfilename = String.Format("{0}/{1}{2}", path, s.Description, extension);
+				// The file name is built from the snippet Description, cleaned of the characters a
+				// file name can't hold, plus the extension. Two snippets with the same cleaned
+				// description map to the same file, and the later one wins.
+				string tfilename = String.Format("{0}/{1}{2}", path, WorkItem.Services.Get<IFileSnippetService>().CleanFileName(s.Description), extension);
 				// An existing file is deleted before being rewritten, so a re-export replaces
 				// earlier output.
 				if (File.Exists(tfilename))
@@ -651,6 +653,7 @@ namespace LanraFen.Commands
 					RichTextBox convert = new RichTextBox();
 					convert.Rtf = s.Content;
 					content = convert.Text;
+					convert.Dispose();
 				}
 				// A match evaluator inserts the value literally, so "$" sequences in the content
 				// are not read as regex substitution patterns. Placeholders such as [[content]]

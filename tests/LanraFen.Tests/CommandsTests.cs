@@ -85,6 +85,8 @@ namespace LanraFen.Tests
             Snippet rtf = _Sub.CreateSnippet("rich");
             rtf.FileVersion = 1;
             rtf.Content = @"{\rtf1\ansi Hello {\b bold} world\par}";
+            // A description a file name can't hold is cleaned for the file, and the export goes on.
+            _First.CreateSnippet("a/b: what?").Content = "odd";
             _Config.ExportExtension = "md";
             _Config.ExportTemplate = "# [[description]]|[[Content]]|[[Notes]]|[[Tags]]|[[ReferenceUrl]]";
 
@@ -100,6 +102,7 @@ namespace LanraFen.Tests
             string rich = File.ReadAllText(Path.Combine(target, "Sub", "rich.md"));
             Assert.StartsWith("# rich|Hello bold world", rich);
             Assert.DoesNotContain("rtf", rich);
+            Assert.StartsWith("# a/b: what?|odd|", File.ReadAllText(Path.Combine(target, "ab what.md")));
             Assert.Empty(_Errors.Codes);
         }
 
