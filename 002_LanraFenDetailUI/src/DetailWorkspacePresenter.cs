@@ -25,12 +25,10 @@ namespace LanraFen.DetailUI
         public DetailWorkspacePresenter(WorkItem workItem)
         {
             this.workItem = workItem;
-            // Both new and paste go through NewSnippetHandler, so each clears the selection and
-            // shows an empty description box.
-            workItem.RootWorkItem.Commands["ConfirmedNewSnippet"].ExecuteAction +=
-                new EventHandler(NewSnippetHandler);
-            workItem.RootWorkItem.Commands["PasteSnippet"].ExecuteAction +=
-                new EventHandler(NewSnippetHandler);
+            // Both new and paste go through NewSnippetHandler, which is wired by its command
+            // handler attributes: a paste starts with NewSnippet, so ConfirmedNewSnippet clears the
+            // selection and shows an empty description box only once the unsaved-changes prompt
+            // is passed.
         }
 
         public override void OnViewReady()

@@ -215,9 +215,13 @@ namespace LanraFen.DetailUI
                     {
                         bool result = _presenter.AddSubFolder(e.Label);
                         // On a rejected name the placeholder goes back into edit mode so the user
-                        // can try another name.
+                        // can try another name, and stays unmarked so that name is taken too.
                         if (!result)
+                        {
                             itemEdited.BeginEdit();
+                            e.CancelEdit = true;
+                            return;
+                        }
                     }
                     lastItem = itemEdited;
                     // The edit is always cancelled, so the typed text never sticks on the item;

@@ -825,8 +825,9 @@ namespace LanraFen.DetailUI
                     // nothing is saved and no event is raised.
                     Folder newFolder = fss.LoadFolderFromPath(newFolderDlg.SelectedPath);
                     // The parent of the chosen folder becomes the next default. For example,
-                    // picking C:\Code\Snips makes the next dialog start at C:\Code.
-                    curConfig.RootFolderDefaultLocation = Directory.GetParent(newFolderDlg.SelectedPath).FullName;
+                    // picking C:\Code\Snips makes the next dialog start at C:\Code. A drive root
+                    // has no parent and stays the default itself.
+                    curConfig.RootFolderDefaultLocation = (Directory.GetParent(newFolderDlg.SelectedPath) ?? new DirectoryInfo(newFolderDlg.SelectedPath)).FullName;
                     curConfig.TopLevelFolders.Add(newFolderDlg.SelectedPath);
                     configService.SaveConfiguration(curConfig);
 
@@ -1188,10 +1189,12 @@ namespace LanraFen.DetailUI
         {
             try
             {
-                // A null e.Snippet means the drop was not onto a snippet, so the existing
-                // _SaveIndex is kept.
+                // A null e.Snippet means the drop was not onto a snippet, so no drop position
+                // is kept.
                 if (e.Snippet != null)
                     _SaveIndex = e.Snippet.ParentFolder.Snippets.IndexOf(e.Snippet);
+                else
+                    _SaveIndex = (-1);
 
                 _CreateNewSnippetFromDataObject(e.Data);
             }
@@ -1519,8 +1522,11 @@ namespace LanraFen.DetailUI
         private void _CreateNewSnippetFromDataObject(IDataObject data)
         {
             // NewSnippet runs first because it clears the form and can be cancelled at the
-            // unsaved-changes prompt. The fields are filled afterwards, so they are not wiped.
+            // unsaved-changes prompt. The fields are filled afterwards, so they are not wiped. A
+            // cancelled prompt leaves Save enabled, and the kept edit is not overwritten.
             WorkItem.Commands["NewSnippet"].Execute();
+            if (WorkItem.Commands["SaveSnippet"].Status == CommandStatus.Enabled)
+                return;
 
             ISnippetContent content = WorkItem.SmartParts.Get<SnippetContent>(_ContentViewID);
             ISnippetDetails detail = WorkItem.SmartParts.Get<SnippetDetails>(_DetailViewID);
@@ -1538,7 +1544,11 @@ namespace LanraFen.DetailUI
                 if (snippetCont != null && snippetCont.Snippet != null)
                 {
                     content.Category = snippetCont.Snippet.Category;
-                    content.ContentText = snippetCont.Snippet.Content;
+                    // Content from before FileVersion 2 is RTF and is taken as its plain text.
+                    if (snippetCont.Snippet.FileVersion < 2)
+                        content.ContentRtf = snippetCont.Snippet.Content;
+                    else
+                        content.ContentText = snippetCont.Snippet.Content;
                     detail.Notes = snippetCont.Snippet.Notes;
                     detail.ReferenceUrl = snippetCont.Snippet.ReferenceUrl;
                     detail.Tags = snippetCont.Snippet.TagString;
@@ -1573,6 +1583,7 @@ namespace LanraFen.DetailUI
                     curStrMod.Rtf = data.GetData(DataFormats.Rtf).ToString(); ;
 
                     content.ContentText = curStrMod.Text;
+                    curStrMod.Dispose();
                 }
                 catch (Exception)
                 {

@@ -63,9 +63,22 @@ namespace LanraFen.DetailUI
             }
         }
 
+        /// <summary>
+        /// Clear only takes the crumbs out of the panel, so each one is disposed here, with the
+        /// tool tip and underline font a folder crumb carries.
+        /// </summary>
         public void ClearBreadCrumbs()
         {
+            Control[] crumbs = new Control[flowPanel.Controls.Count];
+            flowPanel.Controls.CopyTo(crumbs, 0);
             flowPanel.Controls.Clear();
+            foreach (Control crumb in crumbs)
+            {
+                toolTip.SetToolTip(crumb, null);
+                crumb.Dispose();
+                if (crumb.Tag is Folder)
+                    crumb.Font.Dispose();
+            }
         }
 
         /// <summary>

@@ -171,6 +171,19 @@ namespace LanraFen.Tests
                 () => _Root.EventTopics["TextDragDropped"].Fire(this, new SnippetEventArgs(cfHtml, null, _Folder))));
             Assert.Equal("<b>x &lt; y</b>", Content.ContentText);
             Assert.Equal("http://example.org/page", Details.ReferenceUrl);
+
+            // Answering No keeps the unsaved snippet as it is.
+            Type("txtDescription", "kept");
+            TestRoot.Answer(DialogResult.No, () => _Root.Commands["PasteSnippet"].Execute());
+            Assert.Equal("<b>x &lt; y</b>", Content.ContentText);
+            Assert.Equal("kept", Find<ComboBox>("txtDescription").Text);
+
+            // A snippet dragged from the tree is copied; content from before FileVersion 2 is RTF.
+            Snippet old = new Snippet { Description = "old", FileVersion = 1, Content = @"{\rtf1\ansi Hello {\b bold} world\par}" };
+            DataObject dragged = new DataObject();
+            dragged.SetData("SnipItPath", new LanraFen.UI.Controls.SnipItNode(old));
+            TestRoot.Answer(DialogResult.Yes, () => _Root.EventTopics["TextDragDropped"].Fire(this, new SnippetEventArgs(dragged, null, _Folder)));
+            Assert.Equal("Hello bold world", Content.ContentText.TrimEnd());
             Assert.Empty(_Errors.Codes);
         }
 
@@ -220,6 +233,38 @@ namespace LanraFen.Tests
             snippet.Category = "csharp";
             Publish("SnipplrSnippetSelected", snippet);
             Assert.Equal("C#", Content.Category);
+            Assert.Empty(_Errors.Codes);
+        }
+
+        [Fact]
+        public void SelectingAnotherSnippetRebuildsTheBreadCrumbAndDisposesTheOldCrumbs()
+        {
+            Snippet a = Saved("a"), b = Saved("b");
+            Publish("SnippetSelected", a);
+            FlowLayoutPanel crumbs = Find<FlowLayoutPanel>("flowPanel");
+            Control[] old = crumbs.Controls.Cast<Control>().ToArray();
+            Assert.Equal(new[] { "One", ">", "a" }, old.Select(c => c.Text));
+
+            Publish("SnippetSelected", b);
+            Assert.Equal(new[] { "One", ">", "b" }, crumbs.Controls.Cast<Control>().Select(c => c.Text));
+            Assert.All(old, c => Assert.True(c.IsDisposed));
+            Assert.Empty(_Errors.Codes);
+        }
+
+        [Fact]
+        public void ANewSubfolderNameThatIsTakenCanBeTypedAgain()
+        {
+            _Folder.CreateSubfolder("Sub");
+            Publish("FolderSelected", _Folder);
+            FolderView view = _Detail.SmartParts.Get<FolderView>("FolderViewID");
+            ListView list = (ListView)view.Controls.Find("folderListView", true)[0];
+
+            // The New Subfolder button adds a placeholder in edit; Enter in the edit box ends it.
+            typeof(FolderView).GetMethod("btnSubFolder_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { this, EventArgs.Empty });
+            EndLabelEdit(list, "Sub");
+            Assert.Single(Directory.GetDirectories(Path.Combine(_Dir, "One")));
+            EndLabelEdit(list, "Fresh");
+            Assert.True(Directory.Exists(Path.Combine(_Dir, "One", "Fresh")));
             Assert.Empty(_Errors.Codes);
         }
 
@@ -282,8 +327,26 @@ namespace LanraFen.Tests
 
         private void Press(string name, Keys keys)
         {
+            Press(Find<Control>(name), keys);
+        }
+
+        private static void Press(Control control, Keys keys)
+        {
             typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(Find<Control>(name), new object[] { new KeyEventArgs(keys) });
+                .Invoke(control, new object[] { new KeyEventArgs(keys) });
+        }
+
+        /// <summary>
+        /// Types the label into the list's open edit box (Mono's, inside its item control) and
+        /// presses Enter.
+        /// </summary>
+        private static void EndLabelEdit(ListView list, string label)
+        {
+            BindingFlags inner = BindingFlags.Instance | BindingFlags.NonPublic;
+            object items = typeof(ListView).GetField("item_control", inner).GetValue(list);
+            TextBox box = (TextBox)items.GetType().GetField("edit_text_box", inner).GetValue(items);
+            box.Text = label;
+            Press(box, Keys.Return);
         }
 
         /// <summary>
