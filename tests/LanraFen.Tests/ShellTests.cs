@@ -146,6 +146,10 @@ namespace LanraFen.Tests
             Start();
             ToolStripTextBox search = (ToolStripTextBox)Field("txtSearch");
             ToolStripButton button = (ToolStripButton)Field("btnSearch");
+            // The search changes the tree and the search box on the UI thread of the bar shown.
+            _Shell.Show();
+            int searchThread = 0;
+            search.EnabledChanged += delegate { searchThread = Thread.CurrentThread.ManagedThreadId; };
 
             // Terms with letters outside hex digits, so the snippet IDs never match them.
             string[][] cases = { new[] { "QUERY", "query" }, new[] { "milk", "list" }, new[] { "sql", "query" }, new[] { "memo", "one" } };
@@ -154,7 +158,11 @@ namespace LanraFen.Tests
                 search.Text = c[0];
                 Call("btnSearch_Click", this, EventArgs.Empty);
                 for (int i = 0; i < 500 && !button.Enabled; i++)
+                {
+                    Application.DoEvents();
                     Thread.Sleep(10);
+                }
+                Assert.Equal(Thread.CurrentThread.ManagedThreadId, searchThread);
                 SearchResultsNode results = (SearchResultsNode)Tree.Nodes[Tree.Nodes.Count - 1];
                 Assert.Equal(c[0], results.Text);
                 Assert.Equal(new[] { c[1] }, Texts(results.Nodes));

@@ -1897,16 +1897,16 @@ namespace LanraFen.UI
                     //Replace the Template Values Into the string
                     ISnippetTemplateProvider templProv = WorkItem.Services.Get<ISnippetTemplateProvider>();
                     // Keys are upper-cased placeholders with brackets, such as "[[NAME]]". The
-                    // brackets are escaped for the regex, and IgnoreCase lets "[[name]]" in the
+                    // key is escaped for the regex, and IgnoreCase lets "[[name]]" in the
                     // content match too. Empty cached values are skipped, so those placeholders
                     // are typed literally.
                     foreach (string key in templProv.TemplateValues.Keys)
                     {
                         if ( !string.IsNullOrEmpty(templProv.TemplateValues[key]))
                         {
-                            // The value is used as a Regex.Replace replacement string, so a "$" in
-                            // a cached value is read as a substitution token.
-                            cont = Regex.Replace(cont, key.Replace("[", @"\[").Replace("]", @"\]"), templProv.TemplateValues[key], RegexOptions.IgnoreCase);
+                            // The key is escaped whole and the value is inserted by a match
+                            // evaluator, so both are taken literally.
+                            cont = Regex.Replace(cont, Regex.Escape(key), m => templProv.TemplateValues[key], RegexOptions.IgnoreCase);
                         }
                     }
 
@@ -1988,11 +1988,12 @@ namespace LanraFen.UI
         {
             try
             {
-                // Acts only when the display count differs from the count taken in the
-                // constructor. The bar is put back on the configured screen with its auto-hide and
-                // visibility kept, then NumDisplaysChanged is published.
+                // Acts only when the display count differs from the count last taken, in the
+                // constructor or at the last change. The bar is put back on the configured screen
+                // with its auto-hide and visibility kept, then NumDisplaysChanged is published.
                 if (NumberOfDisplays != System.Windows.Forms.Screen.AllScreens.Length)
                 {
+                    NumberOfDisplays = System.Windows.Forms.Screen.AllScreens.Length;
                     bool wasVisible = this.Visible;
                     bool wasAutoHidden = appBar.AutoHide;
                     appBar.DockingScreen = config.DisplayScreen;
@@ -2632,13 +2633,9 @@ namespace LanraFen.UI
                 SearchResults.Text = this.txtSearch.Text;
                 this.treeMain.Nodes.Add(SearchResults);
                 SearchResults.Expand();
-                // This switch is static and applies to every control in the process. Search runs
-                // on a thread-pool thread and changes the tree and the search box directly.
-                Control.CheckForIllegalCrossThreadCalls = false;
-                ThreadPool.QueueUserWorkItem((obj) =>
-                {
-                    Search();
-                });
+                // Search changes the tree and the search box, so it runs on the UI thread once
+                // this handler has returned and the new group is shown.
+                this.BeginInvoke(new MethodInvoker(Search));
             }
             catch (Exception ex)
             {
@@ -2811,6 +2808,7 @@ namespace LanraFen.UI
                 if (wasAppBarDisposed ||appBar == null)
                 {
                     appBar = new ShellAppBar(components);
+                    appBar.DockingEdgeChanged += new System.EventHandler(this.appBar_DockingEdgeChanged);
                     appBar.AllowedDragDockingEdges = DragDockingEdges.Left | DragDockingEdges.Right;
                     appBar.AllowResize = true;
                     wasAppBarDisposed = false;
