@@ -111,7 +111,7 @@ namespace LanraFen.Snipplr
                 }
 
                 // if empty now, can remove folder
-                if(curFolder.Snippets.Count == 0 && curFolder.ChildFolders.Count == 0)
+                if(curFolder != null && curFolder.Snippets.Count == 0 && curFolder.ChildFolders.Count == 0)
                 {
                     this.ChildFolders.Remove(curFolder);
                 }

@@ -13,7 +13,8 @@ Methods: user.checkkey(key) -> 1/0; snippet.list(key) and snippet.favorites(key)
 {id: "<number>", updated: {datetime: dateTime}}; snippet.get(id) -> {id, title, language, source
 (HTML-escaped), tags, comment, snipplr_url}; snippet.post(key, title, code, tags, language) -> 1;
 snippet.delete(key, id) -> 1 (own snippets only); snippet.unfavorite(key, id) -> 1 (favourites only);
-test.touch(id, source) -> 1 (test hook, not used by the program: new source, newer "updated").
+test.touch(id, source[, language]) -> 1 (test hook, not used by the program: new source and
+    language, newer "updated").
 
 Seed file: {"users": [{"name": "alice", "key": "..."}, {"name": "bob"}],
             "snippets": [{"id": 101, "owner": "alice", "title": "...", "language": "csharp",
@@ -147,11 +148,14 @@ class Store:
             ids.discard(int(snippet_id))
             return 1
 
-    def touch(self, snippet_id, source):
-        """Test hook, not called by the program: changes a snippet's source and bumps it."""
+    def touch(self, snippet_id, source, language=None):
+        """Test hook, not called by the program: changes a snippet's source (and language) and
+        bumps it."""
         with self.lock:
             s = self.snippet(snippet_id)
             s["source"] = source
+            if language:
+                s["language"] = language
             self.bump(s)
             return 1
 

@@ -239,6 +239,15 @@ namespace LanraFen.Tests
             Assert.Equal(tags, after.TagString);
             Assert.Contains("changed &lt;code&gt;", File.ReadAllText(after.FilePath));
             AssertMirror();
+
+            // A new language moves the snippet into that category folder, where it stays, once.
+            hook.Touch(1, "ls -l", "bash");
+            Click(_FolderMenu.Items, "Refresh");
+            Assert.Equal(new[] { "bash/Hello", "bash/List" }, Paths(Published));
+            Assert.Equal("1", Find(Published, "Hello").SnipplrID);
+            Click(_FolderMenu.Items, "Refresh");
+            Assert.Equal(new[] { "bash/Hello", "bash/List" }, Paths(Published));
+            Assert.Equal(2, Directory.GetFiles(Path.GetDirectoryName(Find(Published, "Hello").FilePath)).Length);
             Assert.Empty(_Errors.Codes);
         }
 
@@ -353,6 +362,9 @@ namespace LanraFen.Tests
         {
             [XmlRpcMethod("test.touch")]
             int Touch(int snippetId, string source);
+
+            [XmlRpcMethod("test.touch")]
+            int Touch(int snippetId, string source, string language);
         }
 
         /// <summary>
