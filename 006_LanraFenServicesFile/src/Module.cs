@@ -109,6 +109,7 @@ namespace LanraFen.Services.File
 					// Stores the user's choice from the dialog so later loads can honour it; the
 					// dialog must close before this read.
 					config.HideLoadWarnings = warning.HideWarning;
+					warning.Dispose();
 					this.ConfigurationService.SaveConfiguration(config);
 				}
 				catch (Exception ex)
