@@ -25,10 +25,10 @@ namespace LanraFen.DetailUI
         public DetailWorkspacePresenter(WorkItem workItem)
         {
             this.workItem = workItem;
-            // Both new and paste go through NewSnippetHandler, which is wired by its command
-            // handler attributes: a paste starts with NewSnippet, so ConfirmedNewSnippet clears the
-            // selection and shows an empty description box only once the unsaved-changes prompt
-            // is passed.
+            // NewSnippetHandler is wired by its command handler attributes alone, so it runs once
+            // a command. A paste starts with NewSnippet, so for new and paste alike
+            // ConfirmedNewSnippet clears the selection and shows an empty description box, and
+            // only once the unsaved-changes prompt is passed.
         }
 
         public override void OnViewReady()
