@@ -1,5 +1,5 @@
 #!/usr/bin/env python3
-# Stand-in for the Snipplr XML-RPC web service: written from LanraFen's calls (009 SnipplrProvider).
+# Stand-in for the Snipplr XML-RPC web service: written from LanraFen's calls (Snipplr/SnipplrProvider.cs).
 """Snipplr stand-in server.
 
 Usage: python3 snipplr_server.py --port PORT seed.json

@@ -14,8 +14,8 @@ using Xunit;
 namespace LanraFen.Tests
 {
     /// <summary>
-    /// Part 001 as the program joins it: a root work item with the real services and the menus the
-    /// shell registers, the file store (006) and the Commands module (001) built through it and
+    /// The commands as the program joins them: a root work item with the real services and the menus the
+    /// shell registers, the file store and the Commands module built through it and
     /// loaded; the tests select through the event topics and click the menu items.
     /// </summary>
     public class CommandsTests : IDisposable
@@ -26,7 +26,7 @@ namespace LanraFen.Tests
         private ContextMenuStrip _SnippetMenu = new ContextMenuStrip();
         private ContextMenuStrip _FolderMenu = new ContextMenuStrip();
         private ToolStripMenuItem _FileMenu = new ToolStripMenuItem("File");
-        private string _Dir = Path.Combine(Path.GetTempPath(), "lf001-" + Guid.NewGuid().ToString("N"));
+        private string _Dir = Path.Combine(Path.GetTempPath(), "lfcommands-" + Guid.NewGuid().ToString("N"));
         private SnipItConfig _Config;
         private Recorder _Recorder;
         private IFileSnippetService _Files;
@@ -46,7 +46,7 @@ namespace LanraFen.Tests
             _Config.TopLevelFolders.Add(Path.Combine(_Dir, "Two"));
             _Config.HideLoadWarnings = true;
 
-            // The sites the shell (008) and DetailUI (002) register before 001 loads.
+            // The sites the shell and DetailUI register before the commands load.
             _Root.UIExtensionSites.RegisterSite("SnippetContextMenu", _SnippetMenu);
             _Root.UIExtensionSites.RegisterSite("FolderContextMenu", _FolderMenu);
             _Root.UIExtensionSites.RegisterSite("SearchResultContextMenu", new ContextMenuStrip());

@@ -15,8 +15,8 @@ using Xunit;
 namespace LanraFen.Tests
 {
     /// <summary>
-    /// Part 002 as the program joins it: a root work item with the real services, the DetailUI
-    /// module (which opens the Snippet Explorer) and then the file store (006) loaded through it.
+    /// The Snippet Explorer as the program joins it: a root work item with the real services, the DetailUI
+    /// module (which opens the Snippet Explorer) and then the file store loaded through it.
     /// The tests click the explorer's menus, type into its views and publish the topics the other
     /// parts publish.
     /// </summary>
@@ -25,7 +25,7 @@ namespace LanraFen.Tests
         private WorkItem _Root = new WorkItem();
         private ErrorLog _Errors = new ErrorLog();
         private HotKeyService _HotKeys = new HotKeyService();
-        private string _Dir = Path.Combine(Path.GetTempPath(), "lf002-" + Guid.NewGuid().ToString("N"));
+        private string _Dir = Path.Combine(Path.GetTempPath(), "lfdetailui-" + Guid.NewGuid().ToString("N"));
         private SnipItConfig _Config;
         private Recorder _Recorder;
         private IFileSnippetService _Files;

@@ -17,8 +17,8 @@ using ServicesFileModule = LanraFen.Services.File.Module;
 namespace LanraFen.Tests
 {
     /// <summary>
-    /// The snippet file store (part 006) as the program joins it: a root work item with the root
-    /// services, 006's Module built through it and its AddFoldersToTree publication.
+    /// The snippet file store as the program joins it: a root work item with the root
+    /// services, its Module built through it and its AddFoldersToTree publication.
     /// </summary>
     public class FileStoreTests : IDisposable
     {
@@ -72,7 +72,7 @@ namespace LanraFen.Tests
 
         /// <summary>
         /// Collections "Alpha" (snippets two/one and a subfolder "Sub") and "Beta" (empty), loaded
-        /// by 006's Module; returns the published folders.
+        /// by the file store's Module; returns the published folders.
         /// </summary>
         private List<Folder> LoadThroughModule()
         {

@@ -22,8 +22,8 @@ using TreeControlStyles = LanraFen.Services.Interface.TreeControlStyles;
 namespace LanraFen.Tests
 {
     /// <summary>
-    /// The side bar (part 008) as the program starts it: a root work item with the root services,
-    /// the shell built through it, 006's Module loaded, then the shell's Initialize.
+    /// The side bar as the program starts it: a root work item with the root services,
+    /// the shell built through it, the file store's Module loaded, then the shell's Initialize.
     /// </summary>
     public class ShellTests : IDisposable
     {

@@ -16,8 +16,9 @@ using Xunit;
 namespace LanraFen.Tests
 {
     /// <summary>
-    /// Part 009 as the program joins it (root services, the sites 002/008 register, modules 006 and
-    /// 009), against the stand-in server (stubs/snipplr-server) reached through the custom proxy.
+    /// The Snipplr mirror as the program joins it (root services, the sites DetailUI and the shell
+    /// register, the file store's and Snipplr's modules), against the stand-in server
+    /// (stubs/snipplr-server) reached through the custom proxy.
     /// </summary>
     public class SnipplrTests : IDisposable
     {
@@ -36,7 +37,7 @@ namespace LanraFen.Tests
         private ContextMenuStrip _SnippetMenu = new ContextMenuStrip();
         private ContextMenuStrip _ResultMenu = new ContextMenuStrip();
         private ContextMenuStrip _FolderMenu = new ContextMenuStrip();
-        private string _Dir = Path.Combine(Path.GetTempPath(), "lf009-" + Guid.NewGuid().ToString("N"));
+        private string _Dir = Path.Combine(Path.GetTempPath(), "lfsnipplr-" + Guid.NewGuid().ToString("N"));
         private Process _Server;
         private string _ServerUrl;
         private SnipItConfig _Config;
@@ -62,7 +63,7 @@ namespace LanraFen.Tests
             _Config.UseProxyCredentials = false;
             _Config.ProxyServerAddress = _ServerUrl;
 
-            // The sites DetailUI (002) and the shell (008) register before 009 loads.
+            // The sites DetailUI and the shell register before Snipplr loads.
             ToolStripMenuItem options = new ToolStripMenuItem("Options");
             _MainMenu.Items.Add(options);
             _Root.UIExtensionSites.RegisterSite("TopLevelMenu", options);
