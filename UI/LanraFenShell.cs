@@ -708,13 +708,13 @@ namespace LanraFen.UI
                 {
                     config.DisplayIndex = index;
                     
-                    bool wasAutoDocked = this.appBar.AutoHide;
+                    bool wasAutoHidden = this.appBar.AutoHide;
                     if (!appBar.AutoHide)
                     {
                         appBar.AutoHide = true;
                     }
                     appBar.DockingScreen = config.DisplayScreen;
-                    if (!wasAutoDocked)
+                    if (!wasAutoHidden)
                     {
                         appBar.AutoHide = false;
                     }
@@ -1404,8 +1404,7 @@ namespace LanraFen.UI
             // the new node is selected.
             Folder refreshedFolder = fileSvc.RefreshFolder(node.Folder);
             FolderNode fNode = _ProcessFolder(refreshedFolder);
-            IFileSnippetService fsSvc = WorkItem.Services.Get<IFileSnippetService>();
-            fNode.Tooltip = fsSvc.GetFolderPath(refreshedFolder);
+            fNode.Tooltip = fileSvc.GetFolderPath(refreshedFolder);
             Crownwood.DotNetMagic.Controls.NodeCollection parentNodes = (node.Parent == null) ? this.treeMain.Nodes : node.Parent.Nodes;
             int index = node.Index;
             node.Remove();
@@ -1478,17 +1477,17 @@ namespace LanraFen.UI
         /// <summary>
         /// Method to recursively expand nodes that were expanded in the last session.
         /// </summary>
-        /// <param name="folderNode"></param>
-        private void CheckAndExpandNodes(Crownwood.DotNetMagic.Controls.Node folderNode)
+        /// <param name="node"></param>
+        private void CheckAndExpandNodes(Crownwood.DotNetMagic.Controls.Node node)
         {
             IConfigurationService csvc = WorkItem.Services.Get<IConfigurationService>();
             // Nodes are matched against saved FullPath values. This only expands and never
             // collapses, and it recurses into every child.
-            if (csvc.GetConfiguration().ExpandedNodes.Contains(folderNode.FullPath))
+            if (csvc.GetConfiguration().ExpandedNodes.Contains(node.FullPath))
             {
-                folderNode.Expanded = true;
+                node.Expanded = true;
             }
-            foreach (Crownwood.DotNetMagic.Controls.Node nd in folderNode.Nodes)
+            foreach (Crownwood.DotNetMagic.Controls.Node nd in node.Nodes)
             {
                 CheckAndExpandNodes(nd);
             }
@@ -1764,10 +1763,10 @@ namespace LanraFen.UI
         /// </summary>
         private bool _wasInitialized = false;
         /// <summary>
-        /// wasInitialized is set by the first folder selection, which
+        /// firstFolderSelectionSkipped is set by the first folder selection, which
         /// treeMain_AfterSelectionChanged swallows instead of publishing.
         /// </summary>
-        private bool wasInitialized = false;
+        private bool firstFolderSelectionSkipped = false;
         private bool _IsInEditMode = false;
         private ClipboardFolderNode _Clipboard = null;
         private SnipplrFolderNode SnipplrRoot = null;
@@ -2405,13 +2404,13 @@ namespace LanraFen.UI
                     {
                         // The first folder selection after start-up publishes nothing and clears
                         // the selection. Every later folder selection publishes FolderSelected.
-                        if (this.wasInitialized)
+                        if (this.firstFolderSelectionSkipped)
                         {
                             FolderSelected(this, new EventArgs<Folder>(folderNode.Folder));
                         }
                         else
                         {
-                            this.wasInitialized = true;
+                            this.firstFolderSelectionSkipped = true;
                             this.treeMain.DeselectAll();
                         }
                     }
@@ -2550,13 +2549,13 @@ namespace LanraFen.UI
                 if (snipNode != null)
                 {
                     if (SnippetSelected != null)
-                        SnippetSelected(this, new EventArgs<Snippet>((e.Node as SnipItNode).Snippet));
+                        SnippetSelected(this, new EventArgs<Snippet>(snipNode.Snippet));
                 }
                 FolderNode fNode = e.Node as FolderNode;
                 if (fNode != null)
                 {
                     if (FolderSelected != null)
-                        FolderSelected(this, new EventArgs<Folder>((e.Node as FolderNode).Folder));
+                        FolderSelected(this, new EventArgs<Folder>(fNode.Folder));
                 }
                 treeMain.ContextMenuNode = clientTreeContextMenu;
                 MenuedNode menuNode = e.Node as MenuedNode;
@@ -2699,26 +2698,26 @@ namespace LanraFen.UI
                             continue;
                         // A result is a new node of the same kind as the snippet's container, with
                         // a results menu. Its DragOverEffect is None, so it refuses drops.
-                        MenuedNode moveNode = null;
+                        MenuedNode resultNode = null;
                         if (sn.Container is SnipItNode)
                         {
-                            moveNode = new SnipItNode(sn);
-                            moveNode.ContextMenuStrip = resultContextMenu;
+                            resultNode = new SnipItNode(sn);
+                            resultNode.ContextMenuStrip = resultContextMenu;
                         }
                         if (sn.Container is ClipboardNode)
                         {
-                            moveNode = new ClipboardNode(sn);
-                            moveNode.ContextMenuStrip = clipboardContextMenu;
+                            resultNode = new ClipboardNode(sn);
+                            resultNode.ContextMenuStrip = clipboardContextMenu;
                         }
                         if (sn.Container is SnipplrNode)
                         {
-                            moveNode = new SnipplrNode(sn);
-                            moveNode.ContextMenuStrip = snipplrSearchResultContextMenu;
+                            resultNode = new SnipplrNode(sn);
+                            resultNode.ContextMenuStrip = snipplrSearchResultContextMenu;
                         }
-                        if (moveNode != null)
+                        if (resultNode != null)
                         {
-                            moveNode.DragOverEffect = DragDropEffects.None;
-                            this.SearchResults.Nodes.Add(moveNode);
+                            resultNode.DragOverEffect = DragDropEffects.None;
+                            this.SearchResults.Nodes.Add(resultNode);
                         }
                     }
                 }
