@@ -88,11 +88,11 @@ namespace LanraFen.Commands
 					ExceptionService.HandleException(ex, 60000);
 				}
 				//AdvancedSettings
-				IAdvancedSettingsProviderService ait = WorkItem.Services.Get<IAdvancedSettingsProviderService>();
+				IAdvancedSettingsProviderService settingsService = WorkItem.Services.Get<IAdvancedSettingsProviderService>();
 				// The keys are the names under which these providers are registered with the
 				// advanced settings service.
-				ait.RegisterProvider("Export Template", new Commands.AdvancedSettingProviders.TemplateProvider());
-				ait.RegisterProvider("Other", new Commands.AdvancedSettingProviders.GeneralProvider());
+				settingsService.RegisterProvider("Export Template", new Commands.AdvancedSettingProviders.TemplateProvider());
+				settingsService.RegisterProvider("Other", new Commands.AdvancedSettingProviders.GeneralProvider());
 				
 				//configure context menu
 				ConfigureSnippetContextMenu();
@@ -592,17 +592,17 @@ namespace LanraFen.Commands
 		{
 			try
 			{
-				FolderBrowserDialog node = new FolderBrowserDialog();
-				node.Description = "Select the folder to generate the templated export files. (A file will be created for each snippet based on settings in the Advanced Options screen)";
-				node.RootFolder = Environment.SpecialFolder.Desktop;
+				FolderBrowserDialog folderDialog = new FolderBrowserDialog();
+				folderDialog.Description = "Select the folder to generate the templated export files. (A file will be created for each snippet based on settings in the Advanced Options screen)";
+				folderDialog.RootFolder = Environment.SpecialFolder.Desktop;
 				// The dialog starts at the configured default root location.
-				node.SelectedPath = config.RootFolderDefaultLocation;
-				node.ShowNewFolderButton = true;
-				if (node.ShowDialog() == DialogResult.OK)
+				folderDialog.SelectedPath = config.RootFolderDefaultLocation;
+				folderDialog.ShowNewFolderButton = true;
+				if (folderDialog.ShowDialog() == DialogResult.OK)
 				{
-					_exportFolder(SelectedFolder, node.SelectedPath);
+					_exportFolder(SelectedFolder, folderDialog.SelectedPath);
 				}
-				node.Dispose();
+				folderDialog.Dispose();
 			}
 			catch (Exception ex)
 			{
@@ -701,9 +701,9 @@ namespace LanraFen.Commands
 				fileManager.ReorderFolder(current.ParentFolder);
 			}
 			// Example: previous.Order 3 and current.Order 4 become 4 and 3.
-			int curOrder = previous.Order;
+			int previousOrder = previous.Order;
 			previous.Order = current.Order;
-			current.Order = curOrder;
+			current.Order = previousOrder;
 
 			// The pair is relinked as outer-prev, current, previous, outer-next.
 			current.PreviousSnippet = previous.PreviousSnippet;

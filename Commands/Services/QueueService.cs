@@ -26,10 +26,10 @@ namespace LanraFen.Commands.Services
     /// These four private instances exist only as hot key identities: KeyPressed is matched by
     /// reference, so each must stay the same object that was registered.
     /// </summary>
-    private QueueSnippet queueSnippet = new QueueSnippet();
-    private QueueSnippet copySnippet = new QueueSnippet();
-    private QueueSnippet nextSnippet = new QueueSnippet();
-    private QueueSnippet previousSnippet = new QueueSnippet();
+    private QueueSnippet pasteKeySnippet = new QueueSnippet();
+    private QueueSnippet copyKeySnippet = new QueueSnippet();
+    private QueueSnippet nextKeySnippet = new QueueSnippet();
+    private QueueSnippet previousKeySnippet = new QueueSnippet();
     private bool pasting;
 
 
@@ -47,10 +47,10 @@ namespace LanraFen.Commands.Services
 
       try
       {
-        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.V, queueSnippet);
-        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.C, copySnippet);
-        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.D1, previousSnippet);
-				_HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.D2, nextSnippet);
+        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.V, pasteKeySnippet);
+        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.C, copyKeySnippet);
+        _HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.D1, previousKeySnippet);
+				_HotKeyService.RegisterHotKey(ModifierKeys.Control | ModifierKeys.Alt, Keys.D2, nextKeySnippet);
       }
       catch (Exception)
       {
@@ -62,7 +62,7 @@ namespace LanraFen.Commands.Services
     {
       // The pasting flag drops a repeat of this key while SendWait is still running, so one
       // snippet is not pasted twice.
-      if (e.Snippet == queueSnippet && CurrentSnippet != null && !pasting)
+      if (e.Snippet == pasteKeySnippet && CurrentSnippet != null && !pasting)
       {        
         // The clipboard is refilled first because another program may have replaced its contents
         // since the snippet was queued.
@@ -87,17 +87,17 @@ namespace LanraFen.Commands.Services
         pasting = false;        
       }
 
-      if (e.Snippet == copySnippet)
+      if (e.Snippet == copyKeySnippet)
       {
         PrepareClipboard();
       }
 
-      if (e.Snippet == previousSnippet && this.CurrentSnippet != null && this.CurrentSnippet.PreviousSnippet != null)
+      if (e.Snippet == previousKeySnippet && this.CurrentSnippet != null && this.CurrentSnippet.PreviousSnippet != null)
       {
         e.Snippet.IsQueued = false;
         this.QueueSnippet(this.CurrentSnippet.PreviousSnippet);
       }
-      if (e.Snippet == nextSnippet && this.CurrentSnippet != null && this.CurrentSnippet.NextSnippet != null)
+      if (e.Snippet == nextKeySnippet && this.CurrentSnippet != null && this.CurrentSnippet.NextSnippet != null)
       {
         e.Snippet.IsQueued = false;
         this.QueueSnippet(this.CurrentSnippet.NextSnippet);
@@ -169,7 +169,7 @@ namespace LanraFen.Commands.Services
       {
         if (CurrentSnippet != null)
         {
-          IFileSnippetService fileService = _WorkItem.Services.Get<IFileSnippetService>() as IFileSnippetService;
+          IFileSnippetService fileService = _WorkItem.Services.Get<IFileSnippetService>();
           DataObject dataObj = fileService.ConvertToDataObject(CurrentSnippet);
           // True keeps the data on the clipboard after this application exits.
           Clipboard.SetDataObject(dataObj, true);
