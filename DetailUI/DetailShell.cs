@@ -200,13 +200,9 @@ namespace LanraFen.DetailUI
                 // bar style has been set.
                 dnmOwnerForm = this.ParentForm as DotNetMagicForm;
 
-                LanraFen.Services.Interface.TreeControlStyles selectedStyle;
-
-                selectedStyle = value;
-
                 // Each theme pairs two enum values with one VisualStyle. A value not listed
                 // changes no styles, but _TreeStyle is still updated.
-                switch (selectedStyle)
+                switch (value)
                 {
                     case TreeControlStyles.SnipIt:
                     case TreeControlStyles.Office2007Black:

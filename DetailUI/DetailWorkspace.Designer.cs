@@ -104,7 +104,7 @@ namespace LanraFen.DetailUI
             this.txtDescription.Name = "txtDescription";
             this.txtDescription.Size = new System.Drawing.Size(309, 21);
             this.txtDescription.TabIndex = 6;
-            this.txtDescription.KeyDown += new System.Windows.Forms.KeyEventHandler(this.SnippetDetail_KeyDown);
+            this.txtDescription.KeyDown += new System.Windows.Forms.KeyEventHandler(this.txtDescription_KeyDown);
             this.txtDescription.TextChanged += new System.EventHandler(this.txtDescription_TextChanged);
             // 
             // DetailWorkspace

@@ -203,7 +203,7 @@ namespace LanraFen.DetailUI
             e.Cancel = true;
         }
 
-        private void SnippetDetail_KeyDown(object sender, KeyEventArgs e)
+        private void txtDescription_KeyDown(object sender, KeyEventArgs e)
         {
             try
             {

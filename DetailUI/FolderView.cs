@@ -54,8 +54,8 @@ namespace LanraFen.DetailUI
             WorkItem.Workspaces.Add(folderTop, "FolderTop");
 
             //Add and show the breadcrumb in the FolderTop workspace
-            SnippetBreadCrumb sd = WorkItem.SmartParts.AddNew<SnippetBreadCrumb>();
-            WorkItem.Workspaces["FolderTop"].Show(sd);
+            SnippetBreadCrumb snippetBreadCrumb = WorkItem.SmartParts.AddNew<SnippetBreadCrumb>();
+            WorkItem.Workspaces["FolderTop"].Show(snippetBreadCrumb);
 
             folderListView.AfterLabelEdit += new LabelEditEventHandler(folderListView_AfterLabelEdit);
 
@@ -213,10 +213,9 @@ namespace LanraFen.DetailUI
                     // (edit cancelled or text cleared) adds nothing.
                     if (lastItem != itemEdited && !string.IsNullOrEmpty(e.Label))
                     {
-                        bool result = _presenter.AddSubFolder(e.Label);
                         // On a rejected name the placeholder goes back into edit mode so the user
                         // can try another name, and stays unmarked so that name is taken too.
-                        if (!result)
+                        if (!_presenter.AddSubFolder(e.Label))
                         {
                             itemEdited.BeginEdit();
                             e.CancelEdit = true;

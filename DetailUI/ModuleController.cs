@@ -160,9 +160,9 @@ namespace LanraFen.DetailUI
                 // this class reports errors through ExceptionService.
                 ExceptionService = WorkItem.Services.Get<IExceptionService>();
 
-                IAdvancedSettingsProviderService advancedSettingMenu = WorkItem.Services.Get<IAdvancedSettingsProviderService>();
-                advancedSettingMenu.RegisterProvider("Explorer", new ExplorerProvider());                
-                advancedSettingMenu.RegisterProvider("Automatic Comments", new AutoCommentProvider());
+                IAdvancedSettingsProviderService settingsService = WorkItem.Services.Get<IAdvancedSettingsProviderService>();
+                settingsService.RegisterProvider("Explorer", new ExplorerProvider());                
+                settingsService.RegisterProvider("Automatic Comments", new AutoCommentProvider());
 
                 // The detail shell smart part is created here. DetailShellActivated later looks it
                 // up by _DetailShellID, so this step must come before any activation event.
@@ -1229,7 +1229,6 @@ namespace LanraFen.DetailUI
                 
                 for (int i = 0; i < screens.Length; i++)
                 {
-                    Screen curScreen = screens[i];
                     ToolStripMenuItem curMenu = new ToolStripMenuItem(); 
                     // Menu text is one-based while the Tag and DisplayIndex are zero-based. For
                     // example, screen index 0 is shown as "Display 1".
@@ -1579,11 +1578,11 @@ namespace LanraFen.DetailUI
                 {
                     // Converting through a RichTextBox keeps only the plain text of the RTF
                     // content.
-                    RichTextBox curStrMod = new RichTextBox();
-                    curStrMod.Rtf = data.GetData(DataFormats.Rtf).ToString(); ;
+                    RichTextBox rtfConverter = new RichTextBox();
+                    rtfConverter.Rtf = data.GetData(DataFormats.Rtf).ToString(); ;
 
-                    content.ContentText = curStrMod.Text;
-                    curStrMod.Dispose();
+                    content.ContentText = rtfConverter.Text;
+                    rtfConverter.Dispose();
                 }
                 catch (Exception)
                 {

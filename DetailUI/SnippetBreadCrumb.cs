@@ -124,15 +124,15 @@ namespace LanraFen.DetailUI
         {
             try
             {
-                Label folder = sender as Label;
-                if (!(folder == null))
+                Label crumb = sender as Label;
+                if (!(crumb == null))
                 {
                     // Only labels tagged with a folder react; separators and the snippet label
                     // have no Tag.
-                    Folder f = folder.Tag as Folder;
-                    if (f != null)
+                    Folder folder = crumb.Tag as Folder;
+                    if (folder != null)
                     {
-                        _presenter.SelectFolder(f);
+                        _presenter.SelectFolder(folder);
                     }
                 }
             }
