@@ -21,12 +21,12 @@ namespace LanraFen.Snipplr
          base.Load();
 
          // there is only one instance of this controller
-         ControlledWorkItem<ModuleController> controller;
+         ControlledWorkItem<ModuleController> workItem;
 
-         controller = this._rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>();
+         workItem = this._rootWorkItem.WorkItems.AddNew<ControlledWorkItem<ModuleController>>();
          // Run registers services, menus and loads snippets; it must follow AddNew so the
          // controller has its WorkItem.
-         controller.Controller.Run();
+         workItem.Controller.Run();
      }
     }
 }

@@ -128,7 +128,7 @@ namespace LanraFen.Snipplr
                     if(!((SnipplrSnippet)curSnip).WasReconcilled)
                     {
                         // need to remove it
-                        this.Snippets.Remove((Snippet)curSnip);
+                        this.Snippets.Remove(curSnip);
                     }
                 }
             }

@@ -55,10 +55,7 @@ namespace LanraFen.Snipplr
 
                 ISnipplrAPI api = GetSnipplrProxy();
                 // The service answers 1 for a valid key; any other value counts as invalid.
-                bool v = api.ValidateAPIKey(config.SnipplrAPIKey) == 1;               
-                
-                
-                return v;
+                return api.ValidateAPIKey(config.SnipplrAPIKey) == 1;
 
             }
             catch (Exception ex)
