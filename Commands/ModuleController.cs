@@ -632,12 +632,13 @@ namespace LanraFen.Commands
 			{
 				extension = "." + extension;
 			}
+			IFileSnippetService fileService = WorkItem.Services.Get<IFileSnippetService>();
 			foreach (Snippet s in folder.Snippets)
 			{
 				// The file name is built from the snippet Description, cleaned of the characters a
 				// file name can't hold, plus the extension. Two snippets with the same cleaned
 				// description map to the same file, and the later one wins.
-				string tfilename = String.Format("{0}/{1}{2}", path, WorkItem.Services.Get<IFileSnippetService>().CleanFileName(s.Description), extension);
+				string tfilename = String.Format("{0}/{1}{2}", path, fileService.CleanFileName(s.Description), extension);
 				// An existing file is deleted before being rewritten, so a re-export replaces
 				// earlier output.
 				if (File.Exists(tfilename))
